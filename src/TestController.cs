@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TestController : MessageListener
+{
+	private void Update()
+	{
+	}
+}

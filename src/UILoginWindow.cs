@@ -1,0 +1,16 @@
+using DG.Tweening;
+using TMPro;
+using UnityEngine;
+
+public class UILoginWindow : MonoBehaviour
+{
+    /// <summary>
+    /// Pulses the login text between its alpha and 0.3 forever.
+    /// </summary>
+    public TextMeshProUGUI LoadingText;
+
+    private void Start()
+    {
+        LoadingText.DOFade(0.3f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+public class Util {
+	public Util() {
+	}
+
+	public static T StringToEnum<T>(string stringValue) {
+		return (T)Enum.Parse(typeof(T), stringValue);
+	}
+
+}
