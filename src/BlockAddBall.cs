@@ -46,7 +46,7 @@ public class BlockAddBall : BlockBase
     protected override void BrokenImpl(string tag)
     {
         //// Score
-        int brockenScore = ScoreCalculator.GetBrockenBlockScore(BlockType.Item, tag);
+        int brockenScore = ScoreCalculator.GetBrockenBlockScore(BlockType.Item, tag, 1);
 
         Msg_TextEffect textEffect = new Msg_TextEffect();
         textEffect.EffectName = "TextEffect_Score";

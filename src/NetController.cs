@@ -1247,7 +1247,7 @@ public class NetController : MessageListener {
 
         if (string.IsNullOrEmpty(res.Error))
         {
-            _gameInviteFriendList = new List<FB_UserInfo>(SPFacebook.Instance.friendsList);
+            _gameInviteFriendList = new List<FB_UserInfo>(SPFacebook.Instance.InvitableFriendsList);
             for (int i = 0; i < _gameInviteFriendList.Count; i++)
             {
                 _gameAllFriendDic.Add(_gameInviteFriendList[i].Id, _gameInviteFriendList[i]);

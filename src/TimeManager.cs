@@ -29,7 +29,7 @@ public class TimeManager
 
 		Time.timeScale = _currentTimeScale;
 
-		Singleton<MessageManager>.Instance.SendMessage(MessageID.FastArrow_Show);
+		Singleton<MessageManager>.Instance.SendMessage(MessageID.FastArrow_Show, null, null);
     }
 
     public static void Normal()
@@ -39,6 +39,6 @@ public class TimeManager
 
 		Time.timeScale = _currentTimeScale;
 
-		Singleton<MessageManager>.Instance.SendMessage(MessageID.FastArrow_Hide);
+		Singleton<MessageManager>.Instance.SendMessage(MessageID.FastArrow_Hide, null, null);
     }
 }

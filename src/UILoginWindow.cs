@@ -12,5 +12,8 @@ public class UILoginWindow : MonoBehaviour
     private void Start()
     {
         LoadingText.DOFade(0.3f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
+
+        // LastLoginType 2 is a Facebook sign-in; anything else signs in as guest.
+        Singleton<MessageManager>.Instance.SendMessage(2 == PlayerPrefs.GetInt(PlayerPrefsKey.LastLoginType, 1) ? MessageID.Net_FacebookLogin : MessageID.Net_GuestLogin, this, null);
     }
 }

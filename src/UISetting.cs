@@ -115,7 +115,14 @@ public class UISetting : MessageListener
 
     public void OnClickFacebook()
     {
-
+        if (Singleton<UserController>.Instance.User.IsGuest)
+        {
+            SendMessage(MessageID.Net_FacebookLink);
+        }
+        else
+        {
+            SendMessage(MessageID.Net_FacebookLogout);
+        }
     }
 
     public void OnClickSupport()
@@ -157,6 +164,8 @@ public class UISetting : MessageListener
 
     public void OnClickCouponOK()
     {
+        SendMessage(MessageID.Net_CouponCheck, CouponCode.text);
+        OnClickCouponWindowClose();
     }
 
     public void OnClickCouponWindowClose()
@@ -179,12 +188,12 @@ public class UISetting : MessageListener
 
     public void OnClickSave()
     {
-
+        SendMessage(MessageID.Net_SaveReady);
     }
 
     public void OnClickLoad()
     {
-
+        SendMessage(MessageID.Net_Load, PlayerPrefs.GetString(PlayerPrefsKey.LastLoginUserID, string.Empty));
     }
 
     private void Start()

@@ -73,7 +73,7 @@ public class UserFriendData
 	}
 	public void Load() {
 		if (!string.IsNullOrEmpty (this.SNSID)) {
-			string jsonString = PlayerPrefs.GetString ("SNS" + this.SNSID, string.Empty);
+			string jsonString = PlayerPrefs.GetString ("F" + this.SNSID, string.Empty);
 			if(!string.IsNullOrEmpty(jsonString)) {
 				var saveData = JsonFx.Json.JsonReader.Deserialize<SaveData>(jsonString);
 				this.SNSID = saveData.SNSID;
