@@ -58,8 +58,11 @@ namespace DG.Tweening
 
         private readonly Func<Action<float>> _startup;   // reads the start value, gives the setter
         private Action<float> _apply;                   // sets the value at an eased position
-        private float _delayElapsed;
-        private float _elapsed;
+        // Seconds in double, so a run of float frame times adds up to the duration (with a
+        // microsecond of slack).
+        private const double Slack = 1e-6;
+        private double _delayElapsed;
+        private double _elapsed;
 
         internal Tween(object target, float duration, Func<Action<float>> startup)
         {
@@ -105,11 +108,11 @@ namespace DG.Tweening
             if (!started)
             {
                 _delayElapsed += deltaTime;
-                if (_delayElapsed < delay)
+                if (_delayElapsed < delay - Slack)
                 {
                     return;
                 }
-                deltaTime = _delayElapsed - delay;
+                deltaTime = (float)Math.Max(0.0, _delayElapsed - delay);
                 Start();
                 if (!active || !playing)
                 {
@@ -117,7 +120,7 @@ namespace DG.Tweening
                 }
             }
             _elapsed += deltaTime;
-            if (loops != -1 && _elapsed >= duration * loops)
+            if (loops != -1 && _elapsed >= (double)duration * loops - Slack)
             {
                 Finish();
                 return;
@@ -128,7 +131,7 @@ namespace DG.Tweening
                 return;
             }
             int loop = (int)(_elapsed / duration);
-            float position = (_elapsed - loop * duration) / duration;
+            float position = (float)((_elapsed - (double)loop * duration) / duration);
             // A Yoyo loop of odd index runs the same eased path backwards.
             if (loopType == LoopType.Yoyo && loop % 2 == 1)
             {
@@ -181,8 +184,8 @@ namespace DG.Tweening
             }
             catch (Exception e)
             {
-                // DOTween's safe mode logs an error inside a tween callback and goes on.
-                Debug.LogWarning("DOTween: an error inside a tween callback was taken care of: " + e);
+                // Like DOTween's safe mode: logged (and recorded in Host.Exceptions), the tween goes on.
+                Engine.Report(e);
             }
         }
 
@@ -258,20 +261,25 @@ namespace DG.Tweening
                 }
                 catch (Exception e)
                 {
-                    // Safe mode: a tween whose setter fails is killed.
+                    // Like DOTween's safe mode: a tween whose setter fails is killed.
                     tween.active = false;
-                    Debug.LogWarning("DOTween: a tween was killed after an error: " + e);
+                    Engine.Report(e);
                 }
             }
             Tweens.RemoveAll(t => !t.active);
         }
 
-        internal static int Kill(object target, bool complete)
+        /// all: every tween; else the tweens of target (none for a null target).
+        internal static int Kill(object target, bool all, bool complete)
         {
             int killed = 0;
+            if (target == null && !all)
+            {
+                return 0;
+            }
             foreach (var tween in Tweens.ToArray())
             {
-                if (tween.active && ReferenceEquals(tween.target, target))
+                if (tween.active && (all || ReferenceEquals(tween.target, target)))
                 {
                     tween.Kill(complete);
                     killed++;
@@ -283,6 +291,12 @@ namespace DG.Tweening
 
     public static class DOTween
     {
+        /// Kills every tween (for a host or test starting over; Host.Reset leaves tweens alone).
+        public static int KillAll(bool complete = false)
+        {
+            return TweenManager.Kill(null, true, complete);
+        }
+
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
             return new Tweener(null, duration, () =>
@@ -494,7 +508,7 @@ namespace DG.Tweening
         /// Kills every tween of this target; returns how many.
         public static int DOKill(this Component target, bool complete = false)
         {
-            return TweenManager.Kill(target, complete);
+            return TweenManager.Kill(target, false, complete);
         }
 
         /// axis -1 tweens the whole vector, 0 / 1 / 2 only x / y / z (the others are left as they are).

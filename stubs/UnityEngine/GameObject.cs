@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -230,7 +229,7 @@ namespace UnityEngine
         {
             if (name == null) return null;
             string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-            bool rootOnly = name.StartsWith("/") || parts.Length > 1;
+            bool rootOnly = name.StartsWith("/");
             foreach (GameObject go in Engine.Objects.ToArray())
             {
                 if (!go.activeInHierarchy || go.name != parts[0]) continue;

@@ -171,8 +171,9 @@ namespace UnityEngine
 
         // ---- reset (between tests) ----
 
-        // Destroys every object (DontDestroyOnLoad and prefabs too) and clears scenes, resources,
-        // time, input, screen, PlayerPrefs and the recorded exceptions / quit. Ticked handlers stay.
+        // Drops every object (DontDestroyOnLoad and prefabs too; no OnDisable / OnDestroy calls) and
+        // clears scenes, resources, time, input, screen, PlayerPrefs and the recorded exceptions /
+        // quit. Ticked handlers stay.
         public static void Reset()
         {
             Engine.Reset();

@@ -6,7 +6,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 using System.Runtime.CompilerServices;
-using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
@@ -598,11 +597,14 @@ namespace UnityEngine
 
         // ---- reset (tests) ----
 
+        // Drops every object without calling OnDisable / OnDestroy, like a fresh start of the
+        // program (so game statics such as Singleton's quitting flag are not touched).
         internal static void Reset()
         {
             foreach (GameObject go in Objects.ToArray())
             {
-                if (!go.m_Destroyed && go.transform.m_Parent == null) DestroyNow(go);
+                go.m_Destroyed = true;
+                foreach (Component c in go.m_Components) c.m_Destroyed = true;
             }
             Objects.Clear();
             Coroutines.Clear();
