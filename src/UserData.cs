@@ -449,6 +449,7 @@ public class UserData
         }
 
         SaveData_Level();
+        SaveData_Stat();
     }
 
     public void UpdateScore(int level, int score)
