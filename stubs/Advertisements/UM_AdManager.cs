@@ -5,7 +5,6 @@ using UnityEngine;
 
 public enum GADBannerSize
 {
-    BANNER,
     SMART_BANNER,
 }
 

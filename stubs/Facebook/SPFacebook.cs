@@ -11,18 +11,14 @@ public enum FB_ProfileImageSize
     large,
     normal,
     small,
-    square,
 }
 
 public class FB_Result
 {
     public FB_Result(string rawData, string error)
     {
-        RawData = rawData;
         Error = error;
     }
-
-    public string RawData { get; private set; }
 
     /// <summary>Null or empty when the request succeeded.</summary>
     public string Error { get; private set; }

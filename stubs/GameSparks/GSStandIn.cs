@@ -138,7 +138,6 @@ namespace GameSparks.Core
 
             CurrentPlayer = player;
             response.UserId = player.Id;
-            response.DisplayName = facebookId;
             return response;
         }
 

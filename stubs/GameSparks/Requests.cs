@@ -29,8 +29,6 @@ namespace GameSparks.Api.Requests
     public class FacebookConnectRequest
     {
         public string AccessToken { get; private set; }
-        public bool DoNotLinkToCurrentPlayer { get; private set; }
-        public bool SwitchIfPossible { get; private set; }
 
         public FacebookConnectRequest SetAccessToken(string accessToken)
         {
@@ -40,13 +38,11 @@ namespace GameSparks.Api.Requests
 
         public FacebookConnectRequest SetDoNotLinkToCurrentPlayer(bool value)
         {
-            DoNotLinkToCurrentPlayer = value;
             return this;
         }
 
         public FacebookConnectRequest SetSwitchIfPossible(bool value)
         {
-            SwitchIfPossible = value;
             return this;
         }
 
@@ -68,12 +64,6 @@ namespace GameSparks.Api.Requests
     {
         private readonly GSData _data = new GSData();
 
-        /// <summary>The request as sent: "eventKey" and the attributes.</summary>
-        public GSData Data
-        {
-            get { return _data; }
-        }
-
         public LogEventRequest SetEventKey(string eventKey)
         {
             _data.BaseData["eventKey"] = eventKey;
@@ -92,12 +82,6 @@ namespace GameSparks.Api.Requests
             return this;
         }
 
-        public LogEventRequest SetEventAttribute(string name, GSData value)
-        {
-            _data.BaseData[name] = value;
-            return this;
-        }
-
         public void Send(Action<LogEventResponse> callback)
         {
             Reply.Answer(callback, GSStandIn.LogEvent(_data));
@@ -106,18 +90,13 @@ namespace GameSparks.Api.Requests
 
     public class GooglePlayBuyGoodsRequest
     {
-        public string Signature { get; private set; }
-        public string SignedData { get; private set; }
-
         public GooglePlayBuyGoodsRequest SetSignature(string signature)
         {
-            Signature = signature;
             return this;
         }
 
         public GooglePlayBuyGoodsRequest SetSignedData(string signedData)
         {
-            SignedData = signedData;
             return this;
         }
 
@@ -129,25 +108,18 @@ namespace GameSparks.Api.Requests
 
     public class IOSBuyGoodsRequest
     {
-        public string Receipt { get; private set; }
-        public bool Sandbox { get; private set; }
-        public bool UniqueTransactionByPlayer { get; private set; }
-
         public IOSBuyGoodsRequest SetReceipt(string receipt)
         {
-            Receipt = receipt;
             return this;
         }
 
         public IOSBuyGoodsRequest SetSandbox(bool sandbox)
         {
-            Sandbox = sandbox;
             return this;
         }
 
         public IOSBuyGoodsRequest SetUniqueTransactionByPlayer(bool unique)
         {
-            UniqueTransactionByPlayer = unique;
             return this;
         }
 

@@ -26,7 +26,6 @@ namespace GameSparks.Api.Responses
     public class AuthenticationResponse : GSTypedResponse
     {
         public string UserId { get; internal set; }
-        public string DisplayName { get; internal set; }
         public bool? NewPlayer { get; internal set; }
     }
 

@@ -2,16 +2,7 @@
 // no layout pass.
 namespace UnityEngine.UI
 {
-    public class ScrollRect : MonoBehaviour
-    {
-        private RectTransform m_Content;
-
-        public RectTransform content
-        {
-            get { return m_Content; }
-            set { m_Content = value; }
-        }
-    }
+    public class ScrollRect : MonoBehaviour { }
 
     public class CanvasScaler : MonoBehaviour
     {

@@ -15,12 +15,6 @@ namespace UnityEngine.UI
             set { m_Interactable = value; }
         }
 
-        public Graphic targetGraphic
-        {
-            get { return m_TargetGraphic; }
-            set { m_TargetGraphic = value; }
-        }
-
         /// The target graphic as an Image. Unity's editor sets the target graphic to the
         /// object's own graphic when the control is added; here that happens on first use.
         public Image image

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Resources and asset types (engine host, not rebuilt): TextAsset, Sprite,
-// Texture, Texture2D, RenderTexture, Material, Font, AudioClip, as plain data. Resources.Load reads
-// text files under Resources/ next to the program, then what the host registered, else gives a
-// blank placeholder named after the last part of the path.
+// Texture, Texture2D, RenderTexture, AudioClip, as plain data. Resources.Load reads text files
+// under Resources/ next to the program, then what the host registered, else gives a blank
+// placeholder named after the last part of the path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,7 +38,6 @@ namespace UnityEngine
                 if (file != null)
                 {
                     var text = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileNameWithoutExtension(file) };
-                    text.m_Bytes = File.ReadAllBytes(file);
                     s_Cache[key] = text;
                     return text;
                 }
@@ -68,7 +67,7 @@ namespace UnityEngine
             return placeholder;
         }
 
-        // A blank asset of that type (Sprite, AudioClip, Texture2D, Material ...), or null.
+        // A blank asset of that type (Sprite, AudioClip, Texture2D ...), or null.
         internal static Object CreateAsset(Type type, string name)
         {
             if (type.IsAbstract || !typeof(Object).IsAssignableFrom(type)) return null;
@@ -105,18 +104,15 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         private readonly string m_Text;
-        internal byte[] m_Bytes;
 
         public TextAsset() : this(string.Empty) { }
 
         public TextAsset(string text)
         {
             m_Text = text ?? string.Empty;
-            m_Bytes = System.Text.Encoding.UTF8.GetBytes(m_Text);
         }
 
         public string text => m_Text;
-        public byte[] bytes => m_Bytes;
         public override string ToString() => m_Text;
     }
 
@@ -129,7 +125,7 @@ namespace UnityEngine
         public virtual int height { get => m_Height; set => m_Height = value; }
     }
 
-    public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
+    public enum TextureFormat { RGBA32 = 4, ARGB32 = 5 }
 
     public sealed class Texture2D : Texture
     {
@@ -141,16 +137,11 @@ namespace UnityEngine
         {
             m_Width = width;
             m_Height = height;
-            format = textureFormat;
         }
-
-        public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
 
         // Reads nothing: there is no rendering here.
         public void ReadPixels(Rect source, int destX, int destY) { }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) { }
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
     }
 
     public class RenderTexture : Texture
@@ -159,12 +150,9 @@ namespace UnityEngine
         {
             m_Width = width;
             m_Height = height;
-            this.depth = depth;
         }
 
-        public int depth { get; set; }
         public static RenderTexture active { get; set; }
-        public void Release() { }
     }
 
     public sealed class Sprite : Object
@@ -173,34 +161,11 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; } = 100f;
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => Create(texture, rect, pivot, 100f);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit) =>
-            new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
-    }
-
-    public class Material : Object
-    {
-        internal Material() { }
-
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            mainTexture = source.mainTexture;
-        }
-
-        public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get; set; }
-    }
-
-    public class Font : Object
-    {
-        public Font() { }
-        public Font(string name) { this.name = name; }
+            new Sprite { texture = texture, rect = rect };
     }
 
     public sealed class AudioClip : Object
@@ -209,11 +174,6 @@ namespace UnityEngine
 
         public float length => frequency > 0 ? (float)samples / frequency : 0f;
         public int samples { get; private set; }
-        public int channels { get; private set; } = 1;
         public int frequency { get; private set; } = 44100;
-
-        // The host can make a clip of a given length: samples / frequency seconds.
-        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
-            new AudioClip { name = name, samples = lengthSamples, channels = channels, frequency = frequency };
     }
 }

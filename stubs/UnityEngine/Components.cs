@@ -10,19 +10,11 @@ namespace UnityEngine
     // Screen <-> world conversion is orthographic (the game is 2D), ignoring camera rotation.
     public sealed class Camera : Behaviour
     {
-        public bool orthographic { get; set; } = true;
         public float orthographicSize { get; set; } = 5f;
-        public float fieldOfView { get; set; } = 60f;
-        public float nearClipPlane { get; set; } = 0.3f;
-        public float farClipPlane { get; set; } = 1000f;
-        public float depth { get; set; }
-        public int cullingMask { get; set; } = -1;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
 
         public int pixelWidth => targetTexture != null ? targetTexture.width : Screen.width;
         public int pixelHeight => targetTexture != null ? targetTexture.height : Screen.height;
-        public float aspect => pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f;
 
         // The first enabled camera on an active object tagged "MainCamera".
         public static Camera main
@@ -55,8 +47,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount => allCameras.Length;
-
         // Draws nothing.
         public void Render() { }
 
@@ -69,70 +59,26 @@ namespace UnityEngine
                 c.y + (position.y - halfHeight) / halfHeight * orthographicSize,
                 c.z + position.z);
         }
-
-        public Vector3 WorldToScreenPoint(Vector3 position)
-        {
-            float halfHeight = pixelHeight / 2f, halfWidth = pixelWidth / 2f;
-            Vector3 c = transform.position;
-            return new Vector3(
-                halfWidth + (position.x - c.x) / orthographicSize * halfHeight,
-                halfHeight + (position.y - c.y) / orthographicSize * halfHeight,
-                position.z - c.z);
-        }
     }
 
-    public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
-
-    public sealed class Canvas : Behaviour
-    {
-        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
-        public Camera worldCamera { get; set; }
-        public int sortingOrder { get; set; }
-        public bool overrideSorting { get; set; }
-        public float planeDistance { get; set; } = 100f;
-        public float scaleFactor { get; set; } = 1f;
-    }
+    public sealed class Canvas : Behaviour { }
 
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public Material material { get; set; }
-        public Material sharedMaterial { get => material; set => material = value; }
     }
 
     public sealed class SpriteRenderer : Renderer
     {
         public Sprite sprite { get; set; }
-        public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
     }
 
     public sealed class LineRenderer : Renderer
     {
         private Vector3[] m_Positions = new Vector3[2];
 
-        public bool useWorldSpace { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
-
-        public int positionCount
-        {
-            get { return m_Positions.Length; }
-            set { Array.Resize(ref m_Positions, Math.Max(0, value)); }
-        }
-
         public void SetPosition(int index, Vector3 position) => m_Positions[index] = position;
-        public Vector3 GetPosition(int index) => m_Positions[index];
-
-        public void SetPositions(Vector3[] positions)
-        {
-            for (int i = 0; i < positions.Length && i < m_Positions.Length; i++) m_Positions[i] = positions[i];
-        }
     }
 
     // Plays nothing; isPlaying follows Play / Stop / Pause and the clip's length in unscaled time.
@@ -145,10 +91,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
 
         public bool isPlaying
         {
@@ -187,7 +130,7 @@ namespace UnityEngine
         }
     }
 
-    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1 }
 
     public enum ForceMode2D { Force = 0, Impulse = 1 }
 
@@ -197,24 +140,13 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         public float angularVelocity { get; set; }
         public RigidbodyType2D bodyType { get; set; } = RigidbodyType2D.Dynamic;
-        public float gravityScale { get; set; } = 1f;
-        public bool simulated { get; set; } = true;
         public float mass { get; set; } = 1f;
-        public float drag { get; set; }
         public float angularDrag { get; set; } = 0.05f;
 
         public bool isKinematic
         {
             get { return bodyType == RigidbodyType2D.Kinematic; }
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-
-        public void AddForce(Vector2 force) => AddForce(force, ForceMode2D.Force);
-
-        public void AddForce(Vector2 force, ForceMode2D mode)
-        {
-            float scale = mode == ForceMode2D.Impulse ? 1f : Time.fixedDeltaTime;
-            velocity += force / (mass > 0f ? mass : 1f) * scale;
         }
 
         public void AddTorque(float torque) => AddTorque(torque, ForceMode2D.Force);
@@ -231,8 +163,6 @@ namespace UnityEngine
     {
         public bool isTrigger { get; set; }
         public Vector2 offset { get; set; }
-
-        public Rigidbody2D attachedRigidbody => GetComponentInParent<Rigidbody2D>();
 
         public virtual Bounds bounds => new Bounds(transform.TransformPoint(offset), Vector3.zero);
 
@@ -273,13 +203,6 @@ namespace UnityEngine
     public struct ContactPoint2D
     {
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public Vector2 relativeVelocity { get; set; }
-        public float separation { get; set; }
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public Rigidbody2D rigidbody { get; set; }
-        public Rigidbody2D otherRigidbody { get; set; }
     }
 
     // Built by the host and passed with SendMessage("OnCollisionEnter2D", collision): collider is
@@ -287,38 +210,21 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
         public Rigidbody2D rigidbody { get; set; }
-        public Rigidbody2D otherRigidbody { get; set; }
-        public Vector2 relativeVelocity { get; set; }
-        public bool enabled { get; set; } = true;
         public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
 
         public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider?.gameObject;
-        public Transform transform => gameObject?.transform;
-        public int contactCount => contacts?.Length ?? 0;
-        public ContactPoint2D GetContact(int index) => contacts[index];
     }
 
     public struct RaycastHit2D
     {
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public float distance { get; set; }
-        public float fraction { get; set; }
-
-        public Transform transform => collider != null ? collider.transform : null;
-        public Rigidbody2D rigidbody => collider != null ? collider.attachedRigidbody : null;
-
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     // Nothing is simulated: every ray misses.
     public static class Physics2D
     {
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) => default(RaycastHit2D);
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) => default(RaycastHit2D);
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) => default(RaycastHit2D);
     }
 }

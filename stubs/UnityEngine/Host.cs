@@ -63,7 +63,6 @@ namespace UnityEngine
         // the end of the frame and then calls build (as with Build: Awake after it returns).
         public static void RegisterScene(string name, Action build)
         {
-            if (!Engine.Scenes.ContainsKey(name)) Engine.SceneOrder.Add(name);
             Engine.Scenes[name] = build;
         }
 

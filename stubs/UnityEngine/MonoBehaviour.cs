@@ -23,8 +23,6 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb && gameObject != null) Engine.RefreshBehaviour(mb);
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && gameObject != null && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -47,21 +45,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.Coroutines.ToArray())
-            {
-                if (co.m_Owner == this && co.m_Root == routine) co.Stop();
-            }
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.m_Owner == this) routine.Stop();
-        }
-
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
     }
 
     public class YieldInstruction { }
@@ -75,45 +58,11 @@ namespace UnityEngine
 
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
-
-    public abstract class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public virtual void Reset() { }
-    }
-
-    // Waits this many seconds of unscaled time.
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private double m_WaitUntil = -1;
-
-        public float waitTime { get; set; }
-
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_WaitUntil < 0) m_WaitUntil = Time.s_UnscaledTime + waitTime;
-                bool wait = Time.s_UnscaledTime < m_WaitUntil - 1e-6;
-                if (!wait) m_WaitUntil = -1;
-                return wait;
-            }
-        }
-
-        public override void Reset() { m_WaitUntil = -1; }
-    }
-
     public sealed class Coroutine : YieldInstruction
     {
         internal enum Wait { None, NextFrame, Seconds, EndOfFrame, Other }
 
         internal readonly MonoBehaviour m_Owner;
-        internal readonly IEnumerator m_Root;
         private readonly Stack<IEnumerator> m_Stack = new Stack<IEnumerator>();
         internal bool m_Done;
         private Wait m_Wait;
@@ -124,7 +73,6 @@ namespace UnityEngine
         internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
-            m_Root = routine;
             m_Stack.Push(routine);
         }
 
@@ -202,7 +150,6 @@ namespace UnityEngine
         internal static readonly List<GameObject> Objects = new List<GameObject>();
         internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
         internal static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-        internal static readonly List<string> SceneOrder = new List<string>();
         internal static int DeferDepth;
         internal static string PendingScene;
         internal static string ActiveScene = string.Empty;
@@ -567,7 +514,6 @@ namespace UnityEngine
                 if (!go.m_Destroyed && go.transform.m_Parent == null && !go.m_DontDestroyOnLoad && !go.m_IsAsset) DestroyNow(go);
             }
             ActiveScene = name;
-            Time.s_LevelLoadTime = Time.s_Time;
             Build(build);
         }
 
@@ -582,8 +528,6 @@ namespace UnityEngine
             }
             return roots;
         }
-
-        internal static int RootIndex(Transform t) => Roots().IndexOf(t.gameObject);
 
         internal static void SetRootIndex(Transform t, int index)
         {
@@ -609,7 +553,6 @@ namespace UnityEngine
             Objects.Clear();
             Coroutines.Clear();
             Scenes.Clear();
-            SceneOrder.Clear();
             s_Unstarted.Clear();
             s_PendingDestroys.Clear();
             s_FixedAccumulator = 0;

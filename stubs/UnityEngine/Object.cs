@@ -19,8 +19,6 @@ namespace UnityEngine
             set { m_Name = value; }
         }
 
-        public int GetInstanceID() => m_InstanceID;
-
         public override int GetHashCode() => m_InstanceID;
 
         public override bool Equals(object other)
@@ -43,9 +41,8 @@ namespace UnityEngine
 
         public static bool operator ==(Object x, Object y) => CompareBaseObjects(x, y);
         public static bool operator !=(Object x, Object y) => !CompareBaseObjects(x, y);
-        public static implicit operator bool(Object exists) => !IsNull(exists);
 
-        // Assets (sprites, clips, materials ...) are copied field by field.
+        // Assets (sprites, clips ...) are copied field by field.
         internal virtual Object CloneAsset()
         {
             var copy = (Object)MemberwiseClone();
@@ -61,30 +58,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original, Transform parent) =>
             Cloner.Instantiate(original, parent, false, null, null);
 
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) =>
-            Cloner.Instantiate(original, parent, instantiateInWorldSpace, null, null);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) =>
-            Cloner.Instantiate(original, null, true, position, rotation);
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) =>
-            Cloner.Instantiate(original, parent, true, position, rotation);
-
-        public static T Instantiate<T>(T original) where T : Object =>
-            (T)Cloner.Instantiate(original, null, false, null, null);
-
-        public static T Instantiate<T>(T original, Transform parent) where T : Object =>
-            (T)Cloner.Instantiate(original, parent, false, null, null);
-
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object =>
-            (T)Cloner.Instantiate(original, parent, worldPositionStays, null, null);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object =>
-            (T)Cloner.Instantiate(original, null, true, position, rotation);
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object =>
-            (T)Cloner.Instantiate(original, parent, true, position, rotation);
-
         // ---- Destroy ----
 
         // Takes effect at the end of the frame (or t seconds of scaled time later).
@@ -94,12 +67,6 @@ namespace UnityEngine
         {
             if (IsNull(obj)) return;
             Engine.ScheduleDestroy(obj, t);
-        }
-
-        public static void DestroyImmediate(Object obj)
-        {
-            if (IsNull(obj)) return;
-            Engine.DestroyNow(obj);
         }
 
         public static void DontDestroyOnLoad(Object target)
@@ -117,14 +84,6 @@ namespace UnityEngine
         // ---- Find ----
 
         public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            Object[] found = FindObjectsOfType(typeof(T));
-            var result = new T[found.Length];
-            for (int i = 0; i < found.Length; i++) result[i] = (T)found[i];
-            return result;
-        }
 
         public static Object FindObjectOfType(Type type)
         {
