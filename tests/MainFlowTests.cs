@@ -31,7 +31,7 @@ public class MainFlowTests
 		Assert.True(Scenes.RunToMap());
 		Host.Run(0.5f);
 
-		Assert.Equal(3, Object.FindObjectsOfType<UILevelMap>().Length);
+		Assert.Equal(3, Object.FindObjectsOfType(typeof(UILevelMap)).Length);
 		Assert.Null(Button(17));
 		Assert.True(Button(18).Playing.activeSelf);
 		Assert.False(Button(18).Close.activeSelf);
@@ -276,7 +276,7 @@ public class MainFlowTests
 
 	static UILevelButton Button(int level)
 	{
-		return Object.FindObjectsOfType<UILevelButton>().FirstOrDefault(b => "Level" + level == b.transform.parent.name);
+		return Object.FindObjectsOfType(typeof(UILevelButton)).Cast<UILevelButton>().FirstOrDefault(b => "Level" + level == b.transform.parent.name);
 	}
 
 	static void Send(MessageID id, object data = null)

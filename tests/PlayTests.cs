@@ -57,7 +57,7 @@ public class PlayTests
 	// Every ball in the air lands on the bottom.
 	static void Land()
 	{
-		foreach (BallBase ball in UnityEngine.Object.FindObjectsOfType<BallBase>()) Hit(ball, "Col_Bottom");
+		foreach (BallBase ball in UnityEngine.Object.FindObjectsOfType(typeof(BallBase))) Hit(ball, "Col_Bottom");
 		Host.Run(0.2f);
 	}
 
@@ -68,7 +68,15 @@ public class PlayTests
 		Host.Run(0.5f);
 	}
 
-	static BlockNormal[] Blocks() => UnityEngine.Object.FindObjectsOfType<BlockNormal>();
+	// Where the orthographic main camera shows a world point (Camera.ScreenToWorldPoint inverted).
+	static Vector3 ScreenPoint(Vector3 world)
+	{
+		Camera camera = Camera.main;
+		float half = Screen.height / 2f;
+		return new Vector3((world.x - camera.transform.position.x) / camera.orthographicSize * half + Screen.width / 2f, (world.y - camera.transform.position.y) / camera.orthographicSize * half + half, 0f);
+	}
+
+	static BlockNormal[] Blocks() => UnityEngine.Object.FindObjectsOfType(typeof(BlockNormal)).Cast<BlockNormal>().ToArray();
 
 	static void BreakAll()
 	{
@@ -271,11 +279,11 @@ public class PlayTests
 		BlockNormal other = Blocks().OrderBy(b => b.transform.position.x).First(), target = Blocks().First(b => b != other);
 		bus.Send(MessageID.Boost_UseReady, BoostID.Hand);
 		Host.Frame();
-		Host.SetMouse(Camera.main.WorldToScreenPoint(target.transform.position), true);
+		Host.SetMouse(ScreenPoint(target.transform.position), true);
 		Host.Frame();
 		Host.SetMouse(Vector3.zero, false);
 		Host.Frame();
-		Host.SetMouse(Camera.main.WorldToScreenPoint(other.transform.position), true);
+		Host.SetMouse(ScreenPoint(other.transform.position), true);
 		Host.Run(0.2f);
 		Assert.Equal(new object[] { target }, Heard(MessageID.Block_Broken));
 		Assert.Equal(new object[] { 150 }, Heard(MessageID.Block_BrokenScore));
