@@ -1,7 +1,6 @@
 // Stand-in only, not a Unity API (engine host, not rebuilt): what the host program and the tests
 // use to drive the engine stand-in: frames, input, scenes, registered resources and prefabs.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 
