@@ -116,14 +116,12 @@ public class UIGameEnd : MessageListener {
                             }).SetUpdate( true );
 
                     int score = 0;
-                    // Without SetUpdate(true) this count-up runs on scaled time. While
-                    // TimeManager.Pause is in effect it will only advance if that pause leaves the
-                    // time scale above zero.
+                    // The count-up also runs on unscaled time, as the game is paused.
                     DOTween.To(() => score, (x) => 
                     {
                         score = x;
                         ScoreValue.SetText( x.ToString( "N0" ) );
-                    }, _gameEndInfo.Score, 0.5f).SetDelay(0.7f);
+                    }, _gameEndInfo.Score, 0.5f).SetDelay(0.7f).SetUpdate(true);
 
                     // Back is re-enabled at 1.2s, once the 0.9s + 0.3s value fade has finished.
                     DOVirtual.DelayedCall(1.2f, () =>

@@ -45,6 +45,7 @@ public class UISetting : MessageListener
     {
         base.AddMessageListener();
         AddListener(MessageID.RightMenu_SelectTap);
+        AddListener(MessageID.Setting_Show);
         AddListener(MessageID.Setting_Hide);
         AddListener(MessageID.Language_Change);
     }
@@ -54,8 +55,6 @@ public class UISetting : MessageListener
         base.OnMessage(msgID, sender, data);
         switch (msgID)
         {
-            // Setting_Show is not registered in AddMessageListener, so this case only runs if that
-            // message reaches here another way.
             case MessageID.Setting_Show:
                 LanguageText.text = TextManager.Instance.GetCurrentLanguageName();
                 break;

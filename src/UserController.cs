@@ -84,8 +84,14 @@ public class UserController : MessageListener
 				}
 				break;
 
+			// A Facebook link declined on the Login scene goes on as the guest (LastLoginType 1), as a
+			// declined sign-in outside the Main scene does.
 			case MessageID.LoginFailed:
 				SendMessage(MessageID.Popup_ShowToast, new Msg_Popup() { Text = TextManager.Instance.GetText(TextManager.Text.LoginFailed) });
+				if (Singleton<SceneController>.Instance.CurrentLoadScene.Equals(SceneController.Scene.Login))
+				{
+					SendMessage(MessageID.Net_GuestLogin);
+				}
 				break;
 
 			case MessageID.User_SetSNSID:

@@ -107,6 +107,18 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// Job 14: the settings window opens on the current language's name.
+	[Fact]
+	public void SettingsOpenOnTheCurrentLanguageName()
+	{
+		World.Reset();
+		Assert.True(Scenes.RunToMap());
+		Send(MessageID.Setting_Show);
+		Host.Run(0.5f);
+		Assert.Equal(TextManager.Instance.GetCurrentLanguageName(), Object.FindObjectOfType<UISetting>().LanguageText.text);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Jobs 14, 15: a coupon typed in settings is sent lowercased and the window closes; the guest
 	// whose session dropped signs in by device first, and the reward reaches the user.
 	[Fact]

@@ -186,13 +186,15 @@ public class PlayTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Out of shots: game over; GameContinue adds shots; GameEnd shows the end window.
+	// Out of shots: game over; GameContinue adds shots; GameEnd shows the end window with the
+	// level's score (counted up while the game is paused).
 	[Fact]
 	public void Play_OutOfShotsIsGameOver_ContinueAddsShots_EndShowsTheEndWindow()
 	{
 		ToMap(shots: 1);
 		Assert.True(Play(1));
 		Shoot();
+		Hit(Blocks()[0], Tag.Col_Ball);
 		Land();
 		Assert.Single(Heard(MessageID.GameOver_Show));
 		Host.Run(1f);
@@ -213,9 +215,10 @@ public class PlayTests
 		bus.Send(MessageID.GameEnd);
 		Host.Run(2f);
 		var end = (Msg_GameEnd)Assert.Single(Heard(MessageID.GameEnd_Info));
-		Assert.Equal((1, 0), (end.Level, end.Score));
+		Assert.Equal((1, 100), (end.Level, end.Score));
 		UIGameEnd endWindow = Find<UIGameEnd>();
 		Assert.True(endWindow.gameObject.activeSelf);
+		Assert.Equal("100", endWindow.ScoreValue.text);
 		Assert.Empty(Heard(MessageID.GameClear_Info));
 
 		// a retry's ready popup closed in game goes back to the map

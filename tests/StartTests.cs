@@ -157,9 +157,10 @@ public class StartTests
 		Assert.Empty(GSStandIn.Events);
 	}
 
-	// Declined when linking from the Main scene: LoginFailed, told by toast.
+	// Declined when linking from the Main scene: LoginFailed, told by toast, then back to the map
+	// as the guest, who will not try Facebook next time.
 	[Fact]
-	public void DeclinedFacebookLinkFromTheMainSceneShowsLoginFailed()
+	public void DeclinedFacebookLinkFromTheMainSceneShowsLoginFailedAndGoesBackAsGuest()
 	{
 		World.Reset();
 		Assert.True(Scenes.RunToMap());
@@ -167,11 +168,14 @@ public class StartTests
 		Listen(MessageID.Popup_ShowToast, data => toast = (Msg_Popup)data);
 
 		Object.FindObjectOfType<UISetting>().OnClickFacebook();
-		Host.Run(1f);
-
-		Assert.Empty(GSStandIn.Events);
+		Assert.True(Host.RunUntil(() => null != toast, 1f));
 		Assert.Equal(TextManager.Instance.GetText(TextManager.Text.LoginFailed), toast.Text);
 		Assert.True(Object.FindObjectOfType<PopupController>().ToastWindow.activeSelf);
+		Assert.True(Host.RunUntil(() => Scenes.MapShown, 5f));
+
+		Assert.Empty(GSStandIn.Events);
+		Assert.True(Singleton<UserController>.Instance.User.IsGuest);
+		Assert.Equal(1, PlayerPrefs.GetInt(PlayerPrefsKey.LastLoginType));
 		Assert.Empty(Host.Exceptions);
 	}
 
