@@ -1,7 +1,9 @@
 using System;
 using FoW;
 using TMPro;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
@@ -147,6 +149,14 @@ public static class Scenes
 		Put<UIBackBase>(go, b => { b.ShowMessageID = show; b.HideMessageID = hide; b.WindowName = window; });
 	}
 
+	// A toggle that starts on and calls changed when its value changes, as the scene wires it.
+	private static Toggle OnToggle(string name, Transform parent, UnityAction changed)
+	{
+		Toggle toggle = Add<Toggle>(name, parent, t => t.isOn = true);
+		UnityEventTools.AddVoidPersistentListener(toggle.onValueChanged, changed);
+		return toggle;
+	}
+
 	private static void Label(Transform parent, TextManager.Text id)
 	{
 		Put<UIText>(Add<TextMeshProUGUI>(id.ToString(), parent).gameObject, t => t.TextID = id);
@@ -223,8 +233,9 @@ public static class Scenes
 		ShotDirection shot = Add<ShotDirection>("ShotDirection", null, s => s.ShotLine = Put<ShotLine>(Add<LineRenderer>("ShotLine", s.transform).gameObject));
 		Add<PlayBonus>("PlayBonus", null, p => p.BonusBlock = Block<BlockBonus>("BonusBlock", null));
 
-		// UI.
+		// UI. The engine fits a camera canvas of 720x1280 to the camera's view, 12.8 units high.
 		RectTransform canvas = Canvas();
+		canvas.localScale = Vector3.one * (2f * camera.orthographicSize / 1280f);
 		Add<Image>("UIMainBacktround", canvas, i => Put<UIMainBacktround>(i.gameObject, b => b.BackgroundList = Sprites("bg_main", 2)));
 		UIMain main = Add<UIMain>("UIMain", canvas, m => m.Window = Add<RectTransform>("MainWindow", m.transform).gameObject);
 		LevelSelect(main.Window.transform);
@@ -273,7 +284,7 @@ public static class Scenes
 		GameObject friend = Prefab("UIFriend", true);
 		Put<UIFriend>(friend, f =>
 		{
-			f.SelectToggle = Add<Toggle>("SelectToggle", f.transform);
+			f.SelectToggle = OnToggle("SelectToggle", f.transform, f.OnToggleValueChange);
 			f.FrameList = Sprites("friend_frame", 2);
 			f.IconList = Sprites("friend_icon", 2);
 		});
@@ -286,9 +297,9 @@ public static class Scenes
 				Add<BoxCollider2D>(i.ToString(), w.Wheel).isTrigger = true;
 			}
 		});
-		Loader<UIHeartSender>(canvas, "HeartSender", friend, "HeartSender", null);
-		Loader<UIAskFriend>(canvas, "AskFriend", friend, "AskFriend", null);
-		Loader<UIInvite>(canvas, "Invite", friend, "Invite", null);
+		Loader<UIHeartSender>(canvas, "HeartSender", friend, "HeartSender", w => w.SelectAllToggle = OnToggle("SelectAllToggle", w.transform, w.OnToggleValueChange));
+		Loader<UIAskFriend>(canvas, "AskFriend", friend, "AskFriend", w => w.SelectAllToggle = OnToggle("SelectAllToggle", w.transform, w.OnToggleValueChange));
+		Loader<UIInvite>(canvas, "Invite", friend, "Invite", w => w.SelectAllToggle = OnToggle("SelectAllToggle", w.transform, w.OnToggleValueChange));
 
 		Add<UIGameClear>("UIGameClear", canvas, c =>
 		{

@@ -171,6 +171,7 @@ public enum MessageID
 
     LoginFailed,
 
+    MapMark_Create,
     MapMark_CreateCheck,
     MapMark_DisableCheck,
 

@@ -16,6 +16,7 @@ public class UILevelSelect : MessageListener
 	private ObjectSpawnPool _levelPool;
 	private GameObject _lastMark;
 	private UIMark _mark;
+	private Dictionary<string, UIMark> _friendMarkList = new Dictionary<string, UIMark>();
 	private List<string> _mapNameList = new List<string>();
 	private List<int> _mapLevelCountList = new List<int>();
 	private Dictionary<string, Sprite> _backgroundList = new Dictionary<string, Sprite>();
@@ -59,6 +60,7 @@ public class UILevelSelect : MessageListener
 		AddListener(MessageID.Level_NextLevelNumber);
 		AddListener(MessageID.WindowUI_Main);
 		AddListener(MessageID.GameBegin_UserSNSID);
+		AddListener(MessageID.MapMark_Create);
 	}
 
 	protected override void OnMessage(MessageID msgID, object sender, object data)
@@ -193,6 +195,19 @@ public class UILevelSelect : MessageListener
 				Debug.Log("User_SNSID:"+(string)data);
 				_mark.Set((string)data, true);
 			}
+			break;
+		case MessageID.MapMark_Create:
+			// One mark a friend, kept under the content and reused when the map is built again.
+			Msg_MapMarkCreate mmc = data as Msg_MapMarkCreate;
+			UIMark friendMark = null;
+			if(false == _friendMarkList.TryGetValue(mmc.SNSID, out friendMark))
+			{
+				friendMark = (Instantiate(MarkObject) as GameObject).GetComponent<UIMark>();
+				friendMark.transform.SetParent(ScrollContent, false);
+				_friendMarkList.Add(mmc.SNSID, friendMark);
+			}
+			friendMark.Set(mmc.SNSID, false);
+			friendMark.SetTargetTransform(mmc.Transform);
 			break;
 		}
 	}

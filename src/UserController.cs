@@ -63,6 +63,7 @@ public class UserController : MessageListener
 		AddListener(MessageID.Level_Info);
 		AddListener(MessageID.Block_Broken);
 		AddListener(MessageID.Ball_Shot);
+		AddListener(MessageID.MapMark_CreateCheck);
 	}
 
 	protected override void OnMessage(MessageID msgID, object sender, object data)
@@ -210,6 +211,16 @@ public class UserController : MessageListener
 
 			case MessageID.Ball_Shot:
 				User.UpdateStat_DonutsFired();
+				break;
+
+			// A friend whose last play level is the button's level gets a mark on that button.
+			case MessageID.MapMark_CreateCheck:
+				Msg_MapMarkCreateCheck markCheck = data as Msg_MapMarkCreateCheck;
+				UserFriendData arrivalFriend = User.GetArrivalFriend(markCheck.Level);
+				if (null != arrivalFriend)
+				{
+					SendMessage(MessageID.MapMark_Create, new Msg_MapMarkCreate() { Level = markCheck.Level, SNSID = arrivalFriend.SNSID, Transform = markCheck.Transform });
+				}
 				break;
 		}
 	}

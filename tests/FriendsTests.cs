@@ -7,45 +7,26 @@ using Xunit;
 
 public class FriendsTests
 {
-	// Signs "me" in with Facebook through NetController and UserController, with game friends
-	// a and b and invitable friends c and d.
-	static void SignIn()
+	// Signs "me" in with Facebook through the scenes the example builds, with game friends a and
+	// b and invitable friends c and d, up to the map.
+	static FB_StandInAccount SignIn(params FB_UserInfo[] friends)
 	{
 		var account = new FB_StandInAccount("me", "Me");
-		account.Friends.Add(new FB_UserInfo("a", "Ann"));
-		account.Friends.Add(new FB_UserInfo("b", "Bob"));
+		account.Friends.AddRange(0 < friends.Length ? friends : new[] { new FB_UserInfo("a", "Ann"), new FB_UserInfo("b", "Bob") });
 		account.InvitableFriends.Add(new FB_UserInfo("c", "Cid"));
 		account.InvitableFriends.Add(new FB_UserInfo("d", "Dee"));
 		FacebookStandIn.Account = account;
-		MiscRig.Build<UserController>(null, false, typeof(NetController));
-		var done = MiscRig.Listen(MessageID.LoginComplete);
-		MiscRig.Send(MessageID.Net_FacebookLogin);
-		Assert.True(Host.RunUntil(() => done.Has(MessageID.LoginComplete), 5f));
+		PlayerPrefs.SetInt(PlayerPrefsKey.LastLoginType, 2);
+		Assert.True(Scenes.RunToMap());
+		return account;
 	}
 
-	// A friend window with its pool of "UIFriend" rows (listed friends start selected), the
-	// select-all toggle and each row's toggle wired as in the scene, under a canvas scale that
-	// puts the first row in view.
+	// A friend window of the Main scene, opened by its show message.
 	static T Window<T>(MessageID show) where T : MessageListener
 	{
-		var prefab = Host.CreatePrefab("UIFriend");
-		var row = prefab.AddComponent<UIFriend>();
-		row.IconList = new Sprite[2];
-		row.FrameList = new Sprite[2];
-		Host.Fill(row).SelectToggle.isOn = true;
-		T window = MiscRig.Build<T>(w =>
-		{
-			w.transform.localScale = Vector3.one * 0.01f;
-			w.GetComponent<ObjectSpawnPool>().PrefabList = new[] { prefab };
-			Host.Fill(w);
-		}, false, typeof(RectTransform), typeof(ObjectSpawnPool));
-		dynamic all = window;
-		all.SelectAllToggle.isOn = true;
-		((UnityEngine.UI.Toggle)all.SelectAllToggle).onValueChanged.AddListener(_ => all.OnToggleValueChange());
 		MiscRig.Send(show);
 		Host.Run(0.2f);
-		foreach (var r in Rows(window)) r.SelectToggle.onValueChanged.AddListener(_ => r.OnToggleValueChange());
-		return window;
+		return UnityEngine.Object.FindObjectOfType<T>();
 	}
 
 	static Texture2D Photo(FB_UserInfo friend) => friend.GetProfileImage(FB_ProfileImageSize.normal);
@@ -130,6 +111,39 @@ public class FriendsTests
 		Assert.Same(Photo(FacebookStandIn.Account.User), rank.Photo.sprite.texture);
 		Assert.Equal("2", rank.Rank.text);
 		Assert.Equal(12345.ToString("N0"), rank.Score.text);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Jobs 4, 13: a friend's mark stands on the button of the friend's last play level, with the
+	// friend's photo; a friend with no game data gets none; the map built again keeps the marks.
+	[Fact]
+	public void FriendsMarksStandOnTheirLastPlayLevels()
+	{
+		World.Reset();
+		for (int level = 1; level <= 4; level++) World.AddLevel(level, 20, "Chocolate_1", 5, 100, 200, 300);
+		GSStandIn.Players["fb-a"] = new GSStandIn.Player { Id = "fb-a", FacebookId = "a", LevelScores = { 100, 100, 50 } };
+		GSStandIn.Players["fb-b"] = new GSStandIn.Player { Id = "fb-b", FacebookId = "b", LevelScores = { 100 } };
+		var account = SignIn(new FB_UserInfo("a", "Ann"), new FB_UserInfo("b", "Bob"), new FB_UserInfo("e", "Eve"));
+		Host.Run(1f);
+
+		void MarksOnLevels()
+		{
+			var marks = UnityEngine.Object.FindObjectsOfType(typeof(UIMark)).Cast<UIMark>().Where(m => m.Back.sprite == m.BackSpriteList[1]).ToArray();
+			Assert.Equal(2, marks.Length);
+			foreach (var (friend, level) in new[] { (account.Friends[0], 3), (account.Friends[1], 1) })
+			{
+				var mark = Assert.Single(marks, m => Photo(friend) == m.Photo.sprite?.texture);
+				var button = UnityEngine.Object.FindObjectsOfType(typeof(UILevelButton)).Cast<UILevelButton>().Single(b => "Level" + level == b.transform.parent.name);
+				Assert.Equal(button.transform.position, mark.transform.position);
+			}
+		}
+		MarksOnLevels();
+
+		MiscRig.Send(MessageID.WindowUI_Game);
+		Host.Run(0.5f);
+		MiscRig.Send(MessageID.WindowUI_Main, new Msg_MainWindow() { ScreenLevel = 1, PlayedLevel = 1 });
+		Host.Run(1f);
+		MarksOnLevels();
 		Assert.Empty(Host.Exceptions);
 	}
 

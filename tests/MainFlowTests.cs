@@ -13,40 +13,41 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class MainFlowTests
 {
-	// Job 4: saved progress (levels 1-17 cleared) gives two maps plus the spare one; the map
-	// scrolls so the play level (18, first place of the second map) sits at y -2 with the mark on
+	// Job 4: saved progress (levels 1-34 cleared) gives three maps plus the spare one; the map
+	// scrolls so the play level (35, first place of the third map) sits at y -2 with the mark on
 	// it, the first map is off screen with no buttons; a tap on a closed level does nothing, on
 	// the open one asks for the ready popup.
 	[Fact]
 	public void MapShowsSavedProgressScrollsToThePlayLevelAndATapAsksForTheReadyPopup()
 	{
 		World.Reset();
-		Levels(19);
+		Levels(36);
 		var saved = new UserData();
 		saved.Init(UserDataManager.User_Guest);
-		for (int level = 1; level <= 17; level++)
+		for (int level = 1; level <= 34; level++)
 		{
 			saved.LevelClear(level, 100, 2, false);
 		}
 		Assert.True(Scenes.RunToMap());
 		Host.Run(0.5f);
 
-		Assert.Equal(3, Object.FindObjectsOfType(typeof(UILevelMap)).Length);
-		Assert.Null(Button(17));
-		Assert.True(Button(18).Playing.activeSelf);
-		Assert.False(Button(18).Close.activeSelf);
-		Assert.True(Button(19).Close.activeSelf);
-		Assert.Equal(-2f, Button(18).transform.position.y, 3);
-		Assert.Equal(Button(18).transform.position, Object.FindObjectOfType<UIMark>().transform.position);
+		Assert.Equal(4, Object.FindObjectsOfType(typeof(UILevelMap)).Length);
+		Assert.Null(Button(1));
+		Assert.True(Button(34).Open.activeSelf);
+		Assert.True(Button(35).Playing.activeSelf);
+		Assert.False(Button(35).Close.activeSelf);
+		Assert.True(Button(36).Close.activeSelf);
+		Assert.Equal(-2f, Button(35).transform.position.y, 3);
+		Assert.Equal(Button(35).transform.position, Object.FindObjectOfType<UIMark>().transform.position);
 
 		var asked = Listen(MessageID.Request_LevelReady_Info, MessageID.LevelReady_Info);
-		Button(19).Button.onClick.Invoke();
+		Button(36).Button.onClick.Invoke();
 		Host.Run(0.1f);
 		Assert.Empty(asked);
-		Button(18).Button.onClick.Invoke();
+		Button(35).Button.onClick.Invoke();
 		Host.Run(0.1f);
-		Assert.Equal(18, asked[0]);
-		Assert.Equal(18, ((Msg_LevelReady)asked[1]).LevelInfo.Level);
+		Assert.Equal(35, asked[0]);
+		Assert.Equal(35, ((Msg_LevelReady)asked[1]).LevelInfo.Level);
 		Assert.Empty(Host.Exceptions);
 	}
 

@@ -1,13 +1,29 @@
-// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): listeners
-// added at run time, called in the order they were added.
+// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): the calls a
+// scene or prefab holds (UnityEditor.Events.UnityEventTools), then listeners added at run time, each
+// in the order they were added.
 using System.Collections.Generic;
+using UnityEngine.Events;
 
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public class UnityEvent
+    public abstract class UnityEventBase
+    {
+        // Instantiate points a call on an object of the cloned hierarchy at its copy.
+        internal readonly List<UnityAction> m_PersistentCalls = new List<UnityAction>();
+
+        protected void InvokePersistent()
+        {
+            foreach (var call in m_PersistentCalls.ToArray())
+            {
+                call();
+            }
+        }
+    }
+
+    public class UnityEvent : UnityEventBase
     {
         private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
@@ -18,6 +34,7 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
+            InvokePersistent();
             // A listener added or removed while invoking takes effect from the next Invoke.
             foreach (var call in _listeners.ToArray())
             {
@@ -26,7 +43,7 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent<T0>
+    public class UnityEvent<T0> : UnityEventBase
     {
         private readonly List<UnityAction<T0>> _listeners = new List<UnityAction<T0>>();
 
@@ -37,10 +54,23 @@ namespace UnityEngine.Events
 
         public void Invoke(T0 arg0)
         {
+            InvokePersistent();
             foreach (var call in _listeners.ToArray())
             {
                 call(arg0);
             }
+        }
+    }
+}
+
+namespace UnityEditor.Events
+{
+    // The editor's way of saving a call in a scene or prefab: a method of one of its objects.
+    public static class UnityEventTools
+    {
+        public static void AddVoidPersistentListener(UnityEventBase unityEvent, UnityAction call)
+        {
+            unityEvent.m_PersistentCalls.Add(call);
         }
     }
 }

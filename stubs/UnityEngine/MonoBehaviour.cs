@@ -712,6 +712,11 @@ namespace UnityEngine
                 copy = list;
                 return true;
             }
+            if (value is Delegate call && call.Target is Object target && map.TryGetValue(target, out object moved))
+            {
+                copy = Delegate.CreateDelegate(type, moved, call.Method);
+                return true;
+            }
             if (value is Delegate || IsSystemType(type)) return allFields;
             if (depth >= 8 || !(allFields || type.IsDefined(typeof(SerializableAttribute), false))) return false;
             object clone = RuntimeHelpers.GetUninitializedObject(type);
