@@ -1,6 +1,6 @@
-// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): the calls a
-// scene or prefab holds (UnityEditor.Events.UnityEventTools), then listeners added at run time, each
-// in the order they were added.
+// Stand-in for Unity's UnityEngine.Events (UnityAction, UnityEvent, UnityEvent<T0>): listeners
+// added at run time, called in the order they were added; UnityEvent<T0> first calls those a scene or
+// prefab holds (UnityEditor.Events.UnityEventTools).
 using System.Collections.Generic;
 using UnityEngine.Events;
 
@@ -23,7 +23,7 @@ namespace UnityEngine.Events
         }
     }
 
-    public class UnityEvent : UnityEventBase
+    public class UnityEvent
     {
         private readonly List<UnityAction> _listeners = new List<UnityAction>();
 
@@ -34,7 +34,6 @@ namespace UnityEngine.Events
 
         public void Invoke()
         {
-            InvokePersistent();
             // A listener added or removed while invoking takes effect from the next Invoke.
             foreach (var call in _listeners.ToArray())
             {
