@@ -147,17 +147,13 @@ public class AudioController : MessageListener
             return;
         }
 
-        // With the limit 10, an eleventh concurrent effect is dropped when SpawnCount is 10 or
-        // more only after exceeding it, since the test is inclusive.
-        if (SOUND_PLAY_LIMIT_COUNT >= _spawnPool.SpawnCount || force)
+        if (SOUND_PLAY_LIMIT_COUNT > _spawnPool.SpawnCount || force)
         {
             AudioClip clip = null;
-            // A cached null clip still passes this lookup, so the error below is only reached when
-            // loading itself did not add an entry.
-            if (false == _audioDic.TryGetValue(fx, out clip))
+            if (false == _audioDic.TryGetValue(fx, out clip) || null == (Object)clip)
             {
                 PreLoadAudio(fx);
-                if (false == _audioDic.TryGetValue(fx, out clip))
+                if (false == _audioDic.TryGetValue(fx, out clip) || null == (Object)clip)
                 {
                     Debug.LogError("PlayFX - Not Loaded:" + fx);
                     return;

@@ -82,12 +82,12 @@ public class ChargeChecker
 		if(null != saveData ) {
 			_chargeValue = saveData.ChargeValue;
 			_leftChargeSecond = saveData.LeftChargeSecond;
-			_chargeCheckTime  = System.Convert.ToDateTime(saveData.ChargeCheckTime);
+			_chargeCheckTime  = System.Convert.ToDateTime(saveData.ChargeCheckTime, System.Globalization.CultureInfo.InvariantCulture);
 			UpdateValueCountAndLeftSeconds();
 		}
 	}
 	public SaveData GetSaveData() {
-		return new SaveData(){ChargeValue=_chargeValue, LeftChargeSecond = _leftChargeSecond, ChargeCheckTime = _chargeCheckTime.ToString()};
+		return new SaveData(){ChargeValue=_chargeValue, LeftChargeSecond = _leftChargeSecond, ChargeCheckTime = _chargeCheckTime.ToString(System.Globalization.CultureInfo.InvariantCulture)};
 	}
 
 	public string GetSaveDataString() {
@@ -162,6 +162,7 @@ public class ChargeChecker
 							if (0 < _leftChargeSecond) {
 								_chargeCheckTime = new System.DateTime (_chargeCheckTime.Ticks - _leftChargeSecond * System.TimeSpan.TicksPerSecond);
 							}
+							_leftChargeSecond = _chargeSecond - _leftChargeSecond;
 						}
 					} else {
 						// 差分は秒数

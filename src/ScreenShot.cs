@@ -70,6 +70,7 @@ public class ScreenShot : MessageListener
 
 		// 一応 nullを入れておく
 		RenderTexture.active = null;
+		Destroy (rt);
 
 		SendMessage (MessageID.ScreenShot_Texture, img);
 	}

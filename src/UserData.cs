@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using CodeStage.AntiCheat.ObscuredTypes;
 using JsonFx.Json;
@@ -47,9 +48,8 @@ public class UserData
         public string VisitDateTime{
             get
             {
-                // Uses culture-dependent formatting; reading it back with Convert.ToDateTime
-                // relies on the same culture.
-                return _lastVisitDateTime.ToString();
+                // Invariant culture, so the time reads back on a device with another language or region.
+                return _lastVisitDateTime.ToString(CultureInfo.InvariantCulture);
             }
 
             set
@@ -58,7 +58,7 @@ public class UserData
                 // Convert.ToDateTime call below from failing.
                 if (!string.IsNullOrEmpty(value))
                 {
-                    _lastVisitDateTime = Convert.ToDateTime(value);
+                    _lastVisitDateTime = Convert.ToDateTime(value, CultureInfo.InvariantCulture);
                 }
             }
         }
@@ -489,14 +489,14 @@ public class UserData
         DateTime now = DateTime.UtcNow;
         // An unset visit time is DateTime.MinValue, which formats to a string that parses back, so
         // the first run always counts as a new day.
-        DateTime lastVisit = Convert.ToDateTime(_playStat.VisitDateTime);
+        DateTime lastVisit = Convert.ToDateTime(_playStat.VisitDateTime, CultureInfo.InvariantCulture);
 
         // Compares calendar dates in UTC, so a visit counts at most once per UTC day, whatever the
         // device time zone is.
         if (now.Year != lastVisit.Year || now.Month != lastVisit.Month || now.Day != lastVisit.Day)
         {
             _playStat.Visits++;
-            _playStat.VisitDateTime = DateTime.UtcNow.ToString();
+            _playStat.VisitDateTime = DateTime.UtcNow.ToString(CultureInfo.InvariantCulture);
             SaveData_Stat();
             return true;
         }

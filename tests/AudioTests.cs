@@ -22,13 +22,13 @@ public class AudioTests
 		for (int i = 0; i < 15; i++) MiscRig.Send(MessageID.Audio_PlayFX, Audio.FX_Click);
 		Host.Frame();
 		Host.Frame();
-		Assert.Equal(11, pool.SpawnCount);
+		Assert.Equal(10, pool.SpawnCount);
 
 		MiscRig.Send(MessageID.Audio_PlayFX, Audio.FX_GameClear);
 		MiscRig.Send(MessageID.Audio_PlayFX, Audio.FX_Wall_Hit);
 		Host.Frame();
 		Host.Frame();
-		Assert.Equal(12, pool.SpawnCount);
+		Assert.Equal(11, pool.SpawnCount);
 
 		// Blank clips last no time: each source goes back to the pool 0.2 s later.
 		Host.Run(0.3f);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Reflection;
 using JsonFx.Json;
 using UnityEngine;
@@ -30,7 +31,7 @@ public class UserDataTests
 	static void Age(string key, int seconds)
 	{
 		var save = JsonReader.Deserialize<ChargeChecker.SaveData>(PlayerPrefs.GetString(key));
-		save.ChargeCheckTime = Convert.ToDateTime(save.ChargeCheckTime).AddSeconds(-seconds).ToString();
+		save.ChargeCheckTime = Convert.ToDateTime(save.ChargeCheckTime, CultureInfo.InvariantCulture).AddSeconds(-seconds).ToString(CultureInfo.InvariantCulture);
 		PlayerPrefs.SetString(key, JsonWriter.Serialize(save));
 	}
 
@@ -87,6 +88,33 @@ public class UserDataTests
 		Assert.Equal(json, again.GetData());
 		Assert.Equal(3, again.LastPlayLevel);
 		Assert.False(again.IsGuest);
+	}
+
+	// Saved on a Korean device, read after the region changed: local timers and the cloud snapshot.
+	[Fact]
+	public void UserData_SavedUnderOneCultureReadsBackUnderAnother()
+	{
+		World.Reset();
+		var culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+			var user = Load("k");
+			user.HeartInfo.SpandValue();
+			string json = user.GetData();
+
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			var again = Load("k");
+			Assert.Equal(4, again.HeartInfo.Value);
+			Assert.InRange(again.HeartInfo.LeftChargeSecond, 1798, 1800);
+			var other = Load("o");
+			other.SetData(json);
+			Assert.Equal(again.GetData(), other.GetData());
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 	}
 
 	[Fact]
