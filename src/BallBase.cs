@@ -55,7 +55,7 @@ public class BallBase : MessageListener
         AddListener(MessageID.Ball_Shot);
         AddListener(MessageID.BonusShot_BallShot);
         AddListener(MessageID.PlayInput_Up_Dir);
-        AddListener(MessageID.Ball_SetReadyPositionX);
+        AddListener(MessageID.Ball_SetPositionX);
         AddListener(MessageID.Ball_SetAnimationPositionX);
         AddListener(MessageID.Level_End);
         AddListener(MessageID.Boost_UseReady);
@@ -129,8 +129,6 @@ public class BallBase : MessageListener
                 _shotDir = (Vector3)data;
                 break;
 
-            // This case is not among the registered listeners, so it only runs if the message
-            // reaches the ball another way.
             case MessageID.Ball_SetPositionX:
                 transform.localPosition = new Vector3((float)data, Ball_BasePositionY, 0f);
                 transform.localRotation = Quaternion.identity;
@@ -263,8 +261,7 @@ public class BallBase : MessageListener
             _rigidbody.velocity = _velocity;
         }
 
-        // Adds up to 1 more in each moving direction to vary bounce angles; this changes only the
-        // local copy until the clamp below.
+        // Adds up to 1 more in each moving direction to vary bounce angles.
         if (0f > _velocity.x)
         {
             _velocity.x += (Random.Range(0f, 1f) * -1f);
@@ -283,9 +280,10 @@ public class BallBase : MessageListener
             _velocity.y += (Random.Range(0f, 1f));
         }
 
+        _rigidbody.velocity = _velocity;
+
         float magnitude = _velocity.magnitude;
-        // Outside 9 to 13, e.g. magnitude 14, the direction is kept and speed reset to 11; within
-        // the band the jitter above is discarded.
+        // Outside 9 to 13, e.g. magnitude 14, the direction is kept and speed reset to 11.
         if (9f > magnitude || 13f < magnitude)
         {
             _rigidbody.velocity = _velocity.normalized * Speed;

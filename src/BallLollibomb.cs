@@ -160,6 +160,8 @@ public class BallLollibomb : BallBase
             _velocity.y += Random.Range(0f, 1f);
         }
 
+        _rigidbody.velocity = _velocity;
+
         float speed = _velocity.magnitude;
         // Outside 9 to 13 the velocity is rescaled to 11, e.g. a 14-unit speed becomes the same
         // direction at 11.

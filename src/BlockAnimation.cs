@@ -24,6 +24,7 @@ public class BlockAnimation : MonoBehaviour
     private Vector3 _endPos;
 
     private Tween _animationTween = null;
+    private Tween _rotateTween = null;
     public Tween AnimationTween
     {
         get { return _animationTween; }
@@ -59,13 +60,19 @@ public class BlockAnimation : MonoBehaviour
 
         if(true == Rotate)
         {
+            // The spin of an earlier enable is killed so that only one runs.
+            if(null != _rotateTween)
+            {
+                _rotateTween.Kill();
+            }
+
             if(true == RotateCW)
             {
-                transform.DOLocalRotate(new Vector3(0f, 0f, 360f), RoateSpeed, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
+                _rotateTween = transform.DOLocalRotate(new Vector3(0f, 0f, 360f), RoateSpeed, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
             }
             else
             {
-                transform.DOLocalRotate(new Vector3(0f, 0f, -360f), RoateSpeed, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
+                _rotateTween = transform.DOLocalRotate(new Vector3(0f, 0f, -360f), RoateSpeed, RotateMode.FastBeyond360).SetLoops(-1).SetEase(Ease.Linear);
             }
         }
     }

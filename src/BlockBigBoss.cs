@@ -103,7 +103,7 @@ public class BlockBigBoss : BlockBase
 
 		// Scale runs from 1.0 at full HP down to 0.3 at zero, e.g. 5 of 10 HP gives 0.5*0.7+0.3 =
 		// 0.65.
-		float scale = ((float)HP / (float)_maxHP) * 0.7f + 0.3f ;
+		float scale = ((float)Mathf.Max( HP, 0 ) / (float)_maxHP) * 0.7f + 0.3f ;
 		transform.localScale = Vector3.one * scale ;
 
 		if( 0 >= HP )

@@ -195,7 +195,7 @@ public class BlockDivisionBoss : BlockBase
 					// here stay in the parent's space.
 					child.transform.SetParent( transform.parent, false ) ;
 					child.GetComponent<BlockDivisionBoss>().SetChild(
-						_maxHP / ChildDivision ,
+						Mathf.Max( 1, _maxHP / ChildDivision ) ,
 						ChildDivision,
 						NodeCount - 1,
 						pos,

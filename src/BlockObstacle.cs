@@ -109,7 +109,7 @@ public class BlockObstacle : BlockBase
         _collsionCount++;
 
         // Score.
-        int brokenScore = ScoreCalculator.GetBrockenBlockScore(BlockType.Normal, tag, _collsionCount);
+        int brokenScore = ScoreCalculator.GetBrockenBlockScore(BlockType.Obstacle, tag, _collsionCount);
         Msg_TextEffect msgTextEffecr = new Msg_TextEffect();
         msgTextEffecr.EffectName = TextEffectName.Score;
         msgTextEffecr.Number = brokenScore;

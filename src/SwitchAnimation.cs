@@ -106,9 +106,8 @@ public class SwitchAnimation : MessageListener
 		{
 			transform.localPosition = MovePos;
 			_endPos = _originPos;
+			MoveOn();
 		}
-		
-		MoveOn();
     }
 
     private void MoveOn()
@@ -119,7 +118,7 @@ public class SwitchAnimation : MessageListener
 		}
 		else
 		{
-			_move = transform.DOMove(_endPos, Duration).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);	
+			_move = transform.DOLocalMove(_endPos, Duration).SetEase(Ease.Linear).SetLoops(-1, LoopType.Yoyo);	
 		}
     }
 

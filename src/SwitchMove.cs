@@ -92,12 +92,12 @@ public class SwitchMove : MessageListener
 
     private void MoveOn()
     {
-		transform.DOMove(MovePos, 0.2f);
+		transform.DOLocalMove(MovePos, 0.2f);
     }
 
     private void MoveOff()
     {
-		transform.DOMove(_originPos, 0.2f);
+		transform.DOLocalMove(_originPos, 0.2f);
     }
 
 	private void Start()

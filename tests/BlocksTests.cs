@@ -161,7 +161,7 @@ public class BlocksTests
 
 		Hit(stages);
 		Host.Frame();
-		Assert.Equal(new object[] { 150 }, Scores());
+		Assert.Equal(new object[] { 225 }, Scores());
 		Assert.Equal("Hard_2_Broken", ((BlockBase)bus.Of(MessageID.Block_Broken).Single()).ResourceName);
 		Assert.Empty(Host.Exceptions);
 	}
@@ -247,6 +247,18 @@ public class BlocksTests
 		Host.Frame();
 		Assert.Equal(new object[] { 80, 20 }, Scores());
 		Assert.Equal(5, level.GetComponentsInChildren<BlockDivisionBoss>().Length);
+
+		// a boss of 1 HP splits into children of 1 HP, which a ball breaks
+		BlockDivisionBoss small = null;
+		Host.Build(() => small = DivisionBoss(Child(level, "Small", 3f, 1f), prefab));
+		Hit(small);
+		Host.Run(0.6f);
+		BlockDivisionBoss[] smallChildren = level.GetComponentsInChildren<BlockDivisionBoss>().Where(c => 2f < c.transform.localPosition.x && c != small).ToArray();
+		Assert.Equal(4, smallChildren.Length);
+		Assert.All(smallChildren, c => Assert.Equal("1", c.HPValue.text));
+		Hit(smallChildren[0]);
+		Host.Frame();
+		Assert.Contains(smallChildren[0], bus.Of(MessageID.Block_Broken));
 		Assert.Empty(Host.Exceptions);
 	}
 
@@ -540,6 +552,7 @@ public class BlocksTests
 		SwitchMove a = null, b = null;
 		Level(l =>
 		{
+			l.position = new Vector3(1f, 0f, 0f);
 			sw = Switch(l);
 			a = Switched<SwitchMove>(l, 1, 0f, m => m.MovePos = new Vector3(0f, 2f, 0f));
 			b = Switched<SwitchMove>(l, 2, 1f, m => m.MovePos = new Vector3(1f, 2f, 0f));
@@ -548,7 +561,7 @@ public class BlocksTests
 		Hit(sw, Tag.Col_Wall);
 		Toggle(sw);
 		Assert.True(sw.On.activeSelf && !sw.Off.activeSelf);
-		Assert.Equal(2f, a.transform.position.y, 3);
+		Assert.Equal(new Vector3(0f, 2f, 0f), a.transform.localPosition);
 		Assert.Equal(0f, b.transform.position.y, 3);
 		Toggle(sw);
 		Assert.True(sw.Off.activeSelf && !sw.On.activeSelf);
@@ -695,21 +708,26 @@ public class BlocksTests
 	{
 		World.Reset();
 		SwitchBlock sw = null;
-		SwitchAnimation a = null, b = null;
+		SwitchAnimation a = null, b = null, on = null;
 		Level(l =>
 		{
+			l.position = new Vector3(1f, 0f, 0f);
 			sw = Switch(l);
 			a = Switched<SwitchAnimation>(l, 1, 0f, s => { s.SwitchOnAnimation = false; s.MovePos = new Vector3(0f, 2f, 0f); });
 			b = Switched<SwitchAnimation>(l, 2, 1f, s => { s.SwitchOnAnimation = false; s.MovePos = new Vector3(1f, 2f, 0f); });
+			on = Switched<SwitchAnimation>(l, 1, 2f, s => s.MovePos = new Vector3(2f, 2f, 0f));
 		});
 		Func<float> ay = () => a.transform.position.y;
 		float by = b.transform.position.y;
+		Assert.Equal(new Vector3(2f, 0f, 0f), on.transform.localPosition);
 
 		Toggle(sw);
 		float paused = ay();
 		Host.Run(0.3f);
 		Assert.Equal(paused, ay());
 		Assert.NotEqual(by, b.transform.position.y);
+		Assert.True(0f < on.transform.localPosition.y);
+		Assert.Equal(2f, on.transform.localPosition.x, 3);
 		Toggle(sw);
 		Assert.NotEqual(paused, ay());
 

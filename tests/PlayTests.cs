@@ -314,6 +314,27 @@ public class PlayTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// A wall bounce at the usual speed varies the rebound, for the ball and the lollibomb alike.
+	[Fact]
+	public void Play_WallBounceVariesTheRebound()
+	{
+		ToMap();
+		Assert.True(Play(1));
+		Shoot();
+		BallBase ball = Find<BallBase>();
+		Hit(ball, "Col_Wall");
+		Assert.True(11f < ball.GetComponent<Rigidbody2D>().velocity.y);
+		Land();
+
+		bus.Send(MessageID.Boost_UseReady, BoostID.Lollibomb);
+		Host.Frame();
+		BallLollibomb bomb = Find<BallLollibomb>();
+		Shoot();
+		Hit(bomb, "Col_Wall");
+		Assert.True(11f < bomb.GetComponent<Rigidbody2D>().velocity.y);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Job 11 (the UI part): a level's play raises the counters; back on the map the main button's
 	// badge shows the rewards to claim, and one less once a tier is paid.
 	[Fact]

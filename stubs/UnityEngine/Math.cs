@@ -250,6 +250,7 @@ namespace UnityEngine
 
         public static float Round(float f) => (float)Math.Round(f);
         public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
+        public static int Max(int a, int b) => Math.Max(a, b);
     }
 
     public static class Random
