@@ -65,7 +65,7 @@ public class FirstLoading : MessageListener
             }
         }
 
-        // The object is destroyed at 0.5 s, before the delayed 1.3 s fades have finished.
-        DOVirtual.DelayedCall(0.5f, delegate { Destroy(gameObject); }, true);
+        // The object is destroyed at 1.3 s, once the delayed fades have finished.
+        DOVirtual.DelayedCall(1.3f, delegate { Destroy(gameObject); }, true);
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 using CodeStage.AntiCheat.ObscuredTypes;
 
@@ -48,6 +49,7 @@ public class UIFortuneWheel : MessageListener
     private TimeSpan _timeSpan;
     private bool _disableClose;
     private bool _backRegister;
+    private Tween _blinkTween;
 
     protected override void AwakeImpl()
     {
@@ -87,9 +89,9 @@ public class UIFortuneWheel : MessageListener
                 int passedSecond = DelaySceond;
                 if (false == string.IsNullOrEmpty(prevFinishTime))
                 {
-                    // The stored string comes from DateTime.ToString(), so parsing depends on the
-                    // same culture being in use when reading.
-                    passedSecond = (int)(DateTime.UtcNow - Convert.ToDateTime(prevFinishTime)).TotalSeconds;
+                    // Written and read in the invariant culture, so a change of the device's
+                    // region between them does not matter.
+                    passedSecond = (int)(DateTime.UtcNow - Convert.ToDateTime(prevFinishTime, CultureInfo.InvariantCulture)).TotalSeconds;
                 }
 
                 if (DelaySceond <= passedSecond)
@@ -112,7 +114,12 @@ public class UIFortuneWheel : MessageListener
                 SendMessage(MessageID.BackKey_Register, BackKeyController.Window.FortuneRoulette);
                 break;
             case MessageID.FortuneWheel_Hide:
-                DOVirtual.DelayedCall(0.32f, delegate { Destroy(gameObject); }, true);
+                DOVirtual.DelayedCall(0.32f, delegate
+                {
+                    if (null != _blinkTween)
+                        _blinkTween.Kill();
+                    Destroy(gameObject);
+                }, true);
 
                 if (_backRegister)
                 {
@@ -158,7 +165,7 @@ public class UIFortuneWheel : MessageListener
 
                 // The cooldown starts only when a reward is given, so closing before the result
                 // does not consume the spin.
-                ObscuredPrefs.SetString("FortuneWheel", DateTime.UtcNow.ToString());
+                ObscuredPrefs.SetString("FortuneWheel", DateTime.UtcNow.ToString(CultureInfo.InvariantCulture));
 
                 // Closing and the back key are re-allowed only after the result. OnClickStop
                 // blocks both while the wheel slows.
@@ -194,9 +201,8 @@ public class UIFortuneWheel : MessageListener
         Light1.SetActive(!Light1.activeSelf);
         Light2.SetActive(!Light2.activeSelf);
 
-        // This reschedules itself every second with no end condition, so the blinking continues
-        // for as long as the window exists.
-        DOVirtual.DelayedCall(1f, delegate { LightBlink(); }, true);
+        // This reschedules itself every second until FortuneWheel_Hide kills it with the window.
+        _blinkTween = DOVirtual.DelayedCall(1f, delegate { LightBlink(); }, true);
     }
 
     public void OnClickStop()

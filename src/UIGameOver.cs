@@ -88,9 +88,8 @@ public class UIGameOver : MessageListener {
                     EndButton.localScale      = Vector3.zero;
                     ContinueButton.localScale = Vector3.zero;
 
-                    // This background fade is the only tween in Show that runs on scaled time.
-                    // Every other tween uses SetUpdate(true).
-                    Background.DOFade(_backgroundColor.a, 1.0f);
+                    // Like every tween in Show, the background fade runs on unscaled time.
+                    Background.DOFade(_backgroundColor.a, 1.0f).SetUpdate(true);
 
                     // The game-over sound plays when the window starts moving, after the 0.7s
                     // delay, not when the tween is created.

@@ -87,6 +87,7 @@ public class UILevelButton : MessageListener
 		PlayginEffect.transform.DOKill();
 		DOVirtual.DelayedCall(1.5f, ()=>
 			{
+				Close.SetActive(false);
 				OpenLevel();
 				SendMessage(MessageID.Audio_PlayFX, Audio.FX_LevelOpen);
 			});

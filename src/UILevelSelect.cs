@@ -218,8 +218,12 @@ public class UILevelSelect : MessageListener
 		// level's slot.
 		if(_levelTransformList.Count > marklevel - 1)
 		{
-			float moveY = ScrollContent.position.y - _levelTransformList[screenLevel - 1].transform.position.y - 2;
-			ScrollContent.DOMoveY(moveY, 0.05f);
+			// A screen level with no slot (0 when no level was played) leaves the scroll as it is.
+			if(0 < screenLevel && _levelTransformList.Count > screenLevel - 1)
+			{
+				float moveY = ScrollContent.position.y - _levelTransformList[screenLevel - 1].transform.position.y - 2;
+				ScrollContent.DOMoveY(moveY, 0.05f);
+			}
 			DOVirtual.DelayedCall(0.3f,()=>
 				{
 					_mark.transform.position = _levelTransformList[marklevel - 1].position;

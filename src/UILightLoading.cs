@@ -51,6 +51,15 @@ public class UILightLoading : MessageListener
                         var textColor = _colorText;
                         textColor.a = 0;
                         Text.color = textColor;
+                        // Fades and the deactivate left from a recent Hide are killed, so they do
+                        // not undo this Show.
+                        Background.DOKill();
+                        Text.DOKill();
+                        if (_hideTween != null)
+                        {
+                            _hideTween.Kill();
+                            _hideTween = null;
+                        }
                         Background.DOFade(_colorBackground.a, 0.3f);
                         ((Graphic)Text).DOFade(_colorText.a, 0.3f);
                     }
@@ -65,7 +74,7 @@ public class UILightLoading : MessageListener
                         ((Graphic)Text).DOFade(0, 0.3f);
                         // Deactivates the window just after the 0.3 second fades end, so the
                         // fade-out is visible first.
-                        DOVirtual.DelayedCall(0.31f, () => { Window.SetActive(false); });
+                        _hideTween = DOVirtual.DelayedCall(0.31f, () => { Window.SetActive(false); });
                     }
                 }
                 break;

@@ -58,6 +58,14 @@ public class LoadingTests
 		Assert.True(blocker.gameObject.activeSelf);
 		Assert.Equal(0f, window.MoveTransform.localPosition.y);
 
+		// The light loading shown again while fading out stays up.
+		MiscRig.Send(MessageID.LoadingLight_Hide);
+		Host.Run(0.1f);
+		MiscRig.Send(MessageID.LoadingLight_Show);
+		Host.Run(0.5f);
+		Assert.True(light.Window.activeSelf);
+		Assert.Equal(1f, light.Background.color.a);
+
 		MiscRig.Send(MessageID.LoadingLight_Hide);
 		MiscRig.Send(MessageID.UIInputDefender_Disable);
 		MiscRig.Send(MessageID.Invite_Hide);

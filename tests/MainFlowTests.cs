@@ -52,7 +52,7 @@ public class MainFlowTests
 	}
 
 	// Job 4: back from a first clear of level 1 (2 stars), the map shows level 1 cleared with its
-	// stars, opens level 2 (closed, then playing), moves the mark there and asks for its ready
+	// stars, opens level 2 (closed, then playing alone), moves the mark there and asks for its ready
 	// popup.
 	[Fact]
 	public void FirstClearOpensTheNextLevelOnTheWayBack()
@@ -74,8 +74,23 @@ public class MainFlowTests
 		Assert.Empty(asked);
 		Host.Run(3f);
 		Assert.True(Button(2).Playing.activeSelf);
+		Assert.False(Button(2).Close.activeSelf);
 		Assert.Equal(Button(2).transform.position, Object.FindObjectOfType<UIMark>().transform.position);
 		Assert.Equal(new object[] { 2 }, asked);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	// Job 4: home with no level played (screen level 0) still puts the mark on the play level.
+	[Fact]
+	public void HomeWithNoLevelPlayedKeepsTheMapAndMark()
+	{
+		World.Reset();
+		Levels(3);
+		Assert.True(Scenes.RunToMap());
+		Send(MessageID.HomeButton_Click);
+		Host.Run(3.5f);
+		Assert.True(Button(1).Playing.activeSelf);
+		Assert.Equal(Button(1).transform.position, Object.FindObjectOfType<UIMark>().transform.position);
 		Assert.Empty(Host.Exceptions);
 	}
 

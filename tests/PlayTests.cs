@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -235,6 +236,31 @@ public class PlayTests
 		Assert.Empty(Host.Exceptions);
 	}
 
+	// The ready popup opened in game (a retry at the end window): Play ends the level in play,
+	// unpauses and starts the selected one; the map's loading is not taken.
+	[Fact]
+	public void Ready_PlayInGameStartsTheSelectedLevel()
+	{
+		ToMap(shots: 1);
+		Assert.True(Play(1));
+		Shoot();
+		Land();
+		bus.Send(MessageID.GameOver_Hide);
+		bus.Send(MessageID.GameEnd);
+		Host.Run(2f);
+		UIGameEnd endWindow = Find<UIGameEnd>();
+		Assert.True(endWindow.gameObject.activeSelf);
+		bus.Got.Clear();
+		Assert.True(Play(1));
+		Host.Run(3f);
+		Assert.Equal(1, ((Msg_LevelInfo)Assert.Single(Heard(MessageID.Level_Info))).LevelInfo.Level);
+		Assert.Empty(Heard(MessageID.WindowUI_Main));
+		Assert.False(endWindow.gameObject.activeSelf);
+		Shoot();
+		Assert.Equal(1, ((Msg_BallShot)Assert.Single(Heard(MessageID.Ball_Shot))).ShotBallID);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	// Job 8: a clear with shots left: the blocks go, a bonus block comes, the shots left fly as
 	// bonus balls, and when the last lands the clear comes with their score.
 	[Fact]
@@ -347,9 +373,24 @@ public class PlayTests
 	}
 
 	// Job 12: the wheel, opened through its UILoader, spins, stops on the last segment the arrow
-	// entered and pays its reward; opened again within 12 hours it shows the time left.
+	// entered and pays its reward; opened again within 12 hours (the device's region changed in
+	// between) it shows the time left.
 	[Fact]
 	public void FortuneWheel_SpinsStopsOnTheArrowsLastSegmentAndPays_ThenWaits12Hours()
+	{
+		var culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+			FortuneWheelSpinsAndWaits();
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
+	}
+
+	static void FortuneWheelSpinsAndWaits()
 	{
 		ToMap();
 		bus.Send(MessageID.FortuneWheel_Show);
@@ -373,6 +414,7 @@ public class PlayTests
 		wheel.OnClickClose();
 		Host.Run(1f);
 		Assert.True(wheel == null);
+		CultureInfo.CurrentCulture = new CultureInfo("en-US");
 		bus.Send(MessageID.FortuneWheel_Show);
 		Host.Run(2f);
 		wheel = Find<UIFortuneWheel>();
@@ -380,7 +422,7 @@ public class PlayTests
 		Assert.StartsWith("11:59:5", wheel.StopText.text);
 
 		// 12 hours on, it spins again
-		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("FortuneWheel", DateTime.UtcNow.AddHours(-12).ToString());
+		CodeStage.AntiCheat.ObscuredTypes.ObscuredPrefs.SetString("FortuneWheel", DateTime.UtcNow.AddHours(-12).ToString(CultureInfo.InvariantCulture));
 		wheel.OnClickClose();
 		bus.Send(MessageID.FortuneWheel_Show);
 		Host.Run(4f);
