@@ -59,7 +59,7 @@ public class UIHeartSender : MessageListener
                 if (false == string.IsNullOrEmpty(prevSendTime))
                 {
                     DateTime now = DateTime.UtcNow;
-                    DateTime prev = Convert.ToDateTime(prevSendTime);
+                    DateTime prev = Convert.ToDateTime(prevSendTime, System.Globalization.CultureInfo.InvariantCulture);
                     TimeSpan span = now - prev;
                     // Only more than 6 h since the last send clears the sent list. A missing
                     // timestamp clears it too.
@@ -190,7 +190,7 @@ public class UIHeartSender : MessageListener
             // reset on every send, so the 6 h window restarts.
             _sentList.AddRange(_selectedFriendSNSIDList);
             PlayerPrefs.SetString("HeartSentList", JsonWriter.Serialize(_sentList));
-            PlayerPrefs.SetString("HeartSentDelay", DateTime.UtcNow.ToString());
+            PlayerPrefs.SetString("HeartSentDelay", DateTime.UtcNow.ToString(System.Globalization.CultureInfo.InvariantCulture));
             GameAnalytics.Instance.SendEvent(GameAnalytics.Name.Facebook, GameAnalytics.Parameter.Facebook_HeartSend, string.Empty);
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using GameSparks.Core;
 using UnityEngine;
@@ -43,16 +44,27 @@ public class FriendsTests
 		var sender = Window<UIHeartSender>(MessageID.HeartSender_Show);
 		Assert.Equal(new[] { "Ann", "Bob" }, Names(sender));
 
-		sender.OnClickSend();
-		Host.Run(0.5f);
-		Assert.True(sender == null);
-		Assert.Equal(new[] { "me>a", "me>b" }, GSStandIn.Hearts.Select(h => h.From + ">" + h.To));
+		// Sent under one region and opened again under another.
+		var culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("ko-KR");
+			sender.OnClickSend();
+			Host.Run(0.5f);
+			Assert.True(sender == null);
+			Assert.Equal(new[] { "me>a", "me>b" }, GSStandIn.Hearts.Select(h => h.From + ">" + h.To));
 
-		Assert.Empty(Names(Window<UIHeartSender>(MessageID.HeartSender_Show)));
+			CultureInfo.CurrentCulture = new CultureInfo("en-US");
+			Assert.Empty(Names(Window<UIHeartSender>(MessageID.HeartSender_Show)));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 		MiscRig.Send(MessageID.HeartSender_Hide);
 		Host.Run(0.5f);
 
-		PlayerPrefs.SetString("HeartSentDelay", DateTime.UtcNow.AddHours(-6.1).ToString());
+		PlayerPrefs.SetString("HeartSentDelay", DateTime.UtcNow.AddHours(-6.1).ToString(CultureInfo.InvariantCulture));
 		Assert.Equal(new[] { "Ann", "Bob" }, Names(Window<UIHeartSender>(MessageID.HeartSender_Show)));
 		Assert.Empty(Host.Exceptions);
 	}
