@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 7: each block's rule and each switch reaction, through the game's block and switch classes
+/// Each block's rule and each switch reaction, through the game's block and switch classes
 /// under a level object, hits delivered as the engine does (SendMessage OnCollisionEnter2D /
 /// OnTriggerEnter2D), messages observed on the bus.
 /// </summary>

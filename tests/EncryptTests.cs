@@ -1,7 +1,7 @@
 using Xunit;
 
 /// <summary>
-/// Job 24: AES-256 with a 32-byte key.
+/// AES-256 with a 32-byte key.
 /// </summary>
 public class EncryptTests
 {

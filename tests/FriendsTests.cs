@@ -126,7 +126,7 @@ public class FriendsTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Jobs 4, 13: a friend's mark stands on the button of the friend's last play level, with the
+	// A friend's mark stands on the button of the friend's last play level, with the
 	// friend's photo; a friend with no game data gets none; the map built again keeps the marks.
 	[Fact]
 	public void FriendsMarksStandOnTheirLastPlayLevels()

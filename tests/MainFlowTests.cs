@@ -13,7 +13,7 @@ using Object = UnityEngine.Object;
 /// </summary>
 public class MainFlowTests
 {
-	// Job 4: saved progress (levels 1-34 cleared) gives three maps plus the spare one; the map
+	// Saved progress (levels 1-34 cleared) gives three maps plus the spare one; the map
 	// scrolls so the play level (35, first place of the third map) sits at y -2 with the mark on
 	// it, the first map is off screen with no buttons; a tap on a closed level does nothing, on
 	// the open one asks for the ready popup.
@@ -51,7 +51,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 4: back from a first clear of level 1 (2 stars), the map shows level 1 cleared with its
+	// Back from a first clear of level 1 (2 stars), the map shows level 1 cleared with its
 	// stars, opens level 2 (closed, then playing alone), moves the mark there and asks for its ready
 	// popup.
 	[Fact]
@@ -80,7 +80,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 4: home with no level played (screen level 0) still puts the mark on the play level.
+	// Home with no level played (screen level 0) still puts the mark on the play level.
 	[Fact]
 	public void HomeWithNoLevelPlayedKeepsTheMapAndMark()
 	{
@@ -94,7 +94,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 14: the mute buttons reach AudioController (music paused, effects silent) and are kept:
+	// The mute buttons reach AudioController (music paused, effects silent) and are kept:
 	// the next Main scene shows them off and a click turns them back on.
 	[Fact]
 	public void SettingsMuteReachesTheSoundPlayerAndIsKept()
@@ -123,7 +123,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 14: the settings window opens on the current language's name.
+	// The settings window opens on the current language's name.
 	[Fact]
 	public void SettingsOpenOnTheCurrentLanguageName()
 	{
@@ -135,7 +135,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Jobs 14, 15: a coupon typed in settings is sent lowercased and the window closes; the guest
+	// A coupon typed in settings is sent lowercased and the window closes; the guest
 	// whose session dropped signs in by device first, and the reward reaches the user.
 	[Fact]
 	public void CouponEntrySignsTheGuestInAgainAndAppliesTheReward()
@@ -157,7 +157,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 15: each answer gives its one toast; only an applied coupon pays.
+	// Each answer gives its one toast; only an applied coupon pays.
 	[Theory]
 	[InlineData("gift", "CouponApplied", 200)]
 	[InlineData("used", "CouponAlreadyUsed", 100)]
@@ -184,8 +184,8 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Jobs 14, 16: a Facebook player's save goes to the cloud; a load gives it back as a new user
-	// (local changes since are dropped). A guest sends nothing and keeps its user. (Job 15: a
+	// A Facebook player's save goes to the cloud; a load gives it back as a new user
+	// (local changes since are dropped). A guest sends nothing and keeps its user. (A
 	// Facebook session that dropped is not restored for a coupon: connection error.)
 	[Fact]
 	public void FacebookPlayerSavesToTheCloudAndLoadsItBackGuestsStayLocal()
@@ -228,7 +228,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 14: the Facebook button links a guest (Login again, Facebook sign-in) and signs a
+	// The Facebook button links a guest (Login again, Facebook sign-in) and signs a
 	// Facebook player out: its data saved to the cloud, the session ended, back to a guest.
 	[Fact]
 	public void FacebookButtonLinksTheGuestAndSignsOutSavingFirst()
@@ -250,7 +250,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 17: a purchase check is never paid: the failure reaches GameInAppPurchaseManager (its
+	// A purchase check is never paid: the failure reaches GameInAppPurchaseManager (its
 	// billing-error toast), also after a guest's device sign-in; with the server down the guest
 	// gets a connection error.
 	[Theory]
@@ -272,7 +272,7 @@ public class MainFlowTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 18: the banner comes with the map unless the user bought NoAds.
+	// The banner comes with the map unless the user bought NoAds.
 	[Theory]
 	[InlineData(false, 1)]
 	[InlineData(true, 0)]

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 22: MessageManager / MessageListener delivery.
+/// MessageManager / MessageListener delivery.
 /// </summary>
 public class MessageTests
 {

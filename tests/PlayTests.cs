@@ -6,7 +6,7 @@ using Xunit;
 using Probe = MessageTests.Probe;
 
 /// <summary>
-/// Ready, play and progress (jobs 5, 6, 8, 9, 11, 12) through the Main scene the example builds:
+/// Ready, play and progress through the Main scene the example builds:
 /// the level is a prefab of real blocks under Levels/&lt;n&gt;, shots come as the touch input would
 /// send them, collisions as the engine delivers them.
 /// </summary>
@@ -147,7 +147,7 @@ public class PlayTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 6: a shot fires the balls in turn; the broken blocks score and end the mission; the clear
+	// A shot fires the balls in turn; the broken blocks score and end the mission; the clear
 	// with no shot left gives its stars, is saved, and the map opens level 2.
 	[Fact]
 	public void Play_ShotBreaksTheMissionBlocks_ClearIsSavedAndTheNextLevelOpens()
@@ -261,7 +261,7 @@ public class PlayTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 8: a clear with shots left: the blocks go, a bonus block comes, the shots left fly as
+	// A clear with shots left: the blocks go, a bonus block comes, the shots left fly as
 	// bonus balls, and when the last lands the clear comes with their score.
 	[Fact]
 	public void Bonus_ShotsLeftAfterTheClearFlyAsBonusBalls_ThenTheClear()
@@ -289,7 +289,7 @@ public class PlayTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 9: level 8 unlocks the hand (three to start); a hand tap breaks the block under it and
+	// Level 8 unlocks the hand (three to start); a hand tap breaks the block under it and
 	// is charged once; a lollibomb shot is charged when it lands; a boost with none left is not.
 	[Fact]
 	public void Boosts_UnlockByLevel_HandTapAndLollibombShotAreChargedOnce()
@@ -361,7 +361,7 @@ public class PlayTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 11 (the UI part): a level's play raises the counters; back on the map the main button's
+	// Achievements, the UI part: a level's play raises the counters; back on the map the main button's
 	// badge shows the rewards to claim, and one less once a tier is paid.
 	[Fact]
 	public void Achievements_PlayRaisesTheMainButtonBadge_AClaimLowersIt()
@@ -393,7 +393,7 @@ public class PlayTests
 		}
 	}
 
-	// Job 12: the wheel, opened through its UILoader, spins, stops on the last segment the arrow
+	// The wheel, opened through its UILoader, spins, stops on the last segment the arrow
 	// entered and pays its reward; opened again within 12 hours (the device's region changed in
 	// between) it shows the time left.
 	[Fact]

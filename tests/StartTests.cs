@@ -9,7 +9,7 @@ using Xunit;
 /// </summary>
 public class StartTests
 {
-	// Job 1: Logo shows for 2 s, then Login (consent only for a Korean system language until
+	// Logo shows for 2 s, then Login (consent only for a Korean system language until
 	// agreed); the guest sign-in loads Main, which sends the user's map and drops the cover.
 	[Theory]
 	[InlineData(SystemLanguage.English, 0)]
@@ -42,7 +42,7 @@ public class StartTests
 		Assert.Empty(Host.Exceptions);
 	}
 
-	// Job 2: consent needs both buttons on (a second click withdraws one); then Agree = 1 and Login.
+	// Consent needs both buttons on (a second click withdraws one); then Agree = 1 and Login.
 	[Fact]
 	public void ConsentNeedsBothButtonsThenStoresAgreeAndLoadsLogin()
 	{
@@ -88,7 +88,7 @@ public class StartTests
 		Assert.Equal(0, PlayerPrefs.GetInt("Agree", 0));
 	}
 
-	// Job 3: a Facebook player new to the server gets a new user, which registers its levels and
+	// A Facebook player new to the server gets a new user, which registers its levels and
 	// friends; then the map shows.
 	[Fact]
 	public void NewFacebookPlayerGetsANewUserAndRegistersItsLevels()

@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Job 23: the language is picked from the system once, a change is kept and refreshes UIText.
+/// The language is picked from the system once, a change is kept and refreshes UIText.
 /// TextManager.Instance is swapped for a fresh one inside a test and put back after.
 /// </summary>
 public class TextTests

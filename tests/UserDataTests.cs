@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// UserData over the PlayerPrefs / ObscuredPrefs / JsonFx stand-ins: what one UserData writes the
-/// next one for the same user reads; hearts and timers (job 10); achievements (job 11).
+/// next one for the same user reads; hearts and timers; achievements.
 /// </summary>
 public class UserDataTests
 {
