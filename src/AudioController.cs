@@ -150,10 +150,10 @@ public class AudioController : MessageListener
         if (SOUND_PLAY_LIMIT_COUNT > _spawnPool.SpawnCount || force)
         {
             AudioClip clip = null;
-            if (false == _audioDic.TryGetValue(fx, out clip) || null == (Object)clip)
+            if (false == _audioDic.TryGetValue(fx, out clip) || null == clip)
             {
                 PreLoadAudio(fx);
-                if (false == _audioDic.TryGetValue(fx, out clip) || null == (Object)clip)
+                if (false == _audioDic.TryGetValue(fx, out clip) || null == clip)
                 {
                     Debug.LogError("PlayFX - Not Loaded:" + fx);
                     return;
@@ -162,7 +162,7 @@ public class AudioController : MessageListener
 
             GameObject asObj = _spawnPool.Spawn(AudioSourceObjectName);
             AudioSource audioSource = asObj.GetComponent<AudioSource>();
-            if (null != (Object)audioSource)
+            if (null != audioSource)
             {
                 if (loop)
                 {
@@ -186,7 +186,7 @@ public class AudioController : MessageListener
 
     public void StopFX()
     {
-        if (null != (Object)_currentAudioSource)
+        if (null != _currentAudioSource)
         {
             _currentAudioSource.GetComponent<AudioSource>().Stop();
             _spawnPool.Despawn(_currentAudioSource);
@@ -212,7 +212,7 @@ public class AudioController : MessageListener
             {
                 PreLoadAudio(bgm);
                 _audioDic.TryGetValue(bgm, out clip);
-                if (null == (Object)clip)
+                if (null == clip)
                 {
                     Debug.LogError("PlayBGM - Not Loaded:" + bgm);
                     return;

@@ -150,8 +150,8 @@ public class BlockDivisionBoss : BlockBase
 				Vector3 pos = transform.localPosition ;
 				// Children shrink by ChildDivision/10, e.g. with 4 they are 0.4 of the parent's
 				// scale and size.
-				float scale = transform.localScale.x * (float)(ChildDivision / 10.0f) ;
-				float size = Size * (float)(ChildDivision / 10.0f) ;
+				float scale = transform.localScale.x * (ChildDivision / 10.0f) ;
+				float size = Size * (ChildDivision / 10.0f) ;
 
 				// Children spread diagonally by 0.6 of their own size from the parent's position.
 				Vector3 offset = Vector3.one * (size * 0.6f) ;

@@ -146,7 +146,7 @@ public class ChargeChecker
 				} else {
 					if (_chargeSecond <= spanSecond) {
 						// 値を加算
-						int addValue = ((int)spanSecond / _chargeSecond);
+						int addValue = (spanSecond / _chargeSecond);
 						for (int ii = 0; ii < addValue; ii++) {
 							_chargeValue++;
 							_chargeCheckTime = System.DateTime.UtcNow;
@@ -158,7 +158,7 @@ public class ChargeChecker
 						}
 
 						if (_maxCount != _chargeValue) {
-							_leftChargeSecond = ((int)spanSecond % _chargeSecond);
+							_leftChargeSecond = (spanSecond % _chargeSecond);
 							if (0 < _leftChargeSecond) {
 								_chargeCheckTime = new System.DateTime (_chargeCheckTime.Ticks - _leftChargeSecond * System.TimeSpan.TicksPerSecond);
 							}

@@ -38,7 +38,7 @@ public class ScreenShot : MessageListener
 
 	private void SetScreenShot() {
 		float targetSize = 768.0f;
-		Vector2 size = new Vector2 (Screen.width * targetSize / (float)Screen.height, targetSize);
+		Vector2 size = new Vector2 (Screen.width * targetSize / Screen.height, targetSize);
 
 		TakeShot ((int)size.x, (int)size.y, 1.0f);
 
@@ -65,7 +65,7 @@ public class ScreenShot : MessageListener
 		// RenderTextureからTexture2Dを作る
 		RenderTexture.active = rt;
 
-		img.ReadPixels (new Rect (0, 0, (int)(w), h), 0, 0);
+		img.ReadPixels (new Rect (0, 0, w, h), 0, 0);
 		img.Apply ();
 
 		// 一応 nullを入れておく

@@ -22,27 +22,27 @@ public class UserData
 
         public int ClearedLevel{
             get { return _clearedLevel; }
-            set{ _clearedLevel = (ObscuredInt)value; }
+            set{ _clearedLevel = value; }
         }
 
         public int BrockenCandy{
             get { return _brockenCandy; }
-            set{ _brockenCandy = (ObscuredInt)value; }
+            set{ _brockenCandy = value; }
         }
 
         public int Games{
             get { return _games; }
-            set{ _games = (ObscuredInt)value; }
+            set{ _games = value; }
         }
 
         public int DonutsFired{
             get { return _donutsFired; }
-            set{ _donutsFired = (ObscuredInt)value; }
+            set{ _donutsFired = value; }
         }
 
         public int Visits{
             get { return _visits; }
-            set{ _visits = (ObscuredInt)value; }
+            set{ _visits = value; }
         }
 
         public string VisitDateTime{
@@ -355,7 +355,7 @@ public class UserData
     {
         // A spend larger than the balance clamps coins to 0 instead of going negative, and the
         // purchase is still recorded as made.
-        _coin = (ObscuredInt)((int)_coin - value);
+        _coin = _coin - value;
         if (0 > _coin)
         {
             _coin = 0;
@@ -366,7 +366,7 @@ public class UserData
 
     public void AddCoin(int value)
     {
-        _coin = (ObscuredInt)((int)_coin + value);
+        _coin = _coin + value;
 
         SaveData_Money();
     }
