@@ -153,12 +153,12 @@ public class BallBase : MessageListener
                 break;
 
             case MessageID.Boost_UseReady:
-                // Only boosts 2 and 4 hide the ball and block shooting; Cancel restores the same
-                // ones.
+                // Only the lollibomb and firework boosts hide the ball and block shooting; Cancel
+                // restores the same ones.
                 switch ((int)data)
                 {
-                    case 2:
-                    case 4:
+                    case BoostID.Lollibomb:
+                    case BoostID.Firework:
                         _shotEnable = false;
                         GetComponent<SpriteRenderer>().enabled = false;
                         SideEffect.SetActive(false);
@@ -169,8 +169,8 @@ public class BallBase : MessageListener
             case MessageID.Boost_UseReady_Cancel:
                 switch ((int)data)
                 {
-                    case 2:
-                    case 4:
+                    case BoostID.Lollibomb:
+                    case BoostID.Firework:
                         _shotEnable = true;
                         GetComponent<SpriteRenderer>().enabled = true;
                         SideEffect.SetActive(true);

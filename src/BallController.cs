@@ -210,11 +210,11 @@ public class BallController : MessageListener
             case MessageID.Boost_UseReady:
                 {
                     _currentboostID = (int)data;
-                    // Only boost IDs 2 and 4 spawn a special ball; any other ID is stored but
-                    // leaves shot mode unchanged.
+                    // Only the lollibomb and firework boosts spawn a special ball; any other ID is
+                    // stored but leaves shot mode unchanged.
                     switch (_currentboostID)
                     {
-                        case 2:
+                        case BoostID.Lollibomb:
                             _boostShotMode = true;
 
                             // Any earlier copy is destroyed first so repeated ready messages leave
@@ -226,11 +226,11 @@ public class BallController : MessageListener
 
                             _ballLollibombObject = Instantiate(BallLollibomb) as GameObject;
                             _ballLollibombObject.transform.SetParent(transform, false);
-                            // -3.45 is the launch line the balls rest on; the same Y is used for
-                            // added and bonus balls.
-                            _ballLollibombObject.transform.localPosition = new Vector3(_nextTurnStartPosX, -3.45f, 0f);
+                            // Ball_BasePositionY is the launch line the balls rest on; the same Y is
+                            // used for added and bonus balls.
+                            _ballLollibombObject.transform.localPosition = new Vector3(_nextTurnStartPosX, BallBase.Ball_BasePositionY, 0f);
                             break;
-                        case 4:
+                        case BoostID.Firework:
                             _boostShotMode = true;
 
                             if (null != _ballFireworkObject)
@@ -240,7 +240,7 @@ public class BallController : MessageListener
 
                             _ballFireworkObject = Instantiate(BallFirework) as GameObject;
                             _ballFireworkObject.transform.SetParent(transform, false);
-                            _ballFireworkObject.transform.localPosition = new Vector3(_nextTurnStartPosX, -3.45f, 0f);
+                            _ballFireworkObject.transform.localPosition = new Vector3(_nextTurnStartPosX, BallBase.Ball_BasePositionY, 0f);
                             break;
                     }
                 }
@@ -267,7 +267,7 @@ public class BallController : MessageListener
                     // The item block drops to the launch line, then slides to the next start X,
                     // and only then becomes a real ball; the block object is destroyed after the
                     // ball is added.
-                    addItem.transform.DOMoveY(-3.45f, 0.2f).OnComplete(()=>
+                    addItem.transform.DOMoveY(BallBase.Ball_BasePositionY, 0.2f).OnComplete(()=>
                     {
                         addItem.transform.DOMoveX(_nextTurnStartPosX, 0.2f).OnComplete(()=> 
                         {
@@ -388,7 +388,7 @@ public class BallController : MessageListener
         {
             // Bonus balls are placed on the launch line at the centre; regular created balls keep
             // whatever position the pool gives them.
-            ball.transform.position = new Vector3(0f, -3.45f, 0f);
+            ball.transform.position = new Vector3(0f, BallBase.Ball_BasePositionY, 0f);
         }
     }
 

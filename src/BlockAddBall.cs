@@ -77,7 +77,7 @@ public class BlockAddBall : BlockBase
         else
         {
             // Otherwise the item just drops to the launch line and becomes a ball where it lands.
-            transform.DOMoveY(-3.45f, 0.2f).OnComplete(()=>
+            transform.DOMoveY(BallBase.Ball_BasePositionY, 0.2f).OnComplete(()=>
             {
                 Msg_BallAdd data_Add = new Msg_BallAdd();
                 data_Add.Position = transform.position;

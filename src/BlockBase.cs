@@ -63,11 +63,11 @@ public class BlockBase : MessageListener
 
         // Layer 5 is Unity's built-in UI layer; the block and its direct children move to it,
         // while deeper children keep their layer.
-        gameObject.layer = 5; // UI
+        gameObject.layer = Layer.UI;
 
         for (int i = 0; i < transform.childCount; ++i)
         {
-            transform.GetChild(i).gameObject.layer = 5; // UI
+            transform.GetChild(i).gameObject.layer = Layer.UI;
         }
 
         MoveUIImpl(position);

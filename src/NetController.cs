@@ -89,7 +89,7 @@ public class NetController : MessageListener {
 
                 // LastLoginType 1 is guest. Clearing LastLoginGameID makes the next Facebook
                 // sign-in count as an account change.
-                PlayerPrefs.SetInt("LastLoginType", 1);
+                PlayerPrefs.SetInt("LastLoginType", (int)LoginType.Guest);
                 PlayerPrefs.SetString("LastLoginGameID", string.Empty);
                 SendMessage(MessageID.LoginComplete, null);
 
@@ -107,7 +107,7 @@ public class NetController : MessageListener {
             // Marks Facebook as the next sign-in type and reloads the Login scene to run it.
             case MessageID.Net_FacebookLink:
 
-                PlayerPrefs.SetInt("LastLoginType", 2);
+                PlayerPrefs.SetInt("LastLoginType", (int)LoginType.Facebook);
 
                 Singleton<SceneController>.Instance.LoadScene(SceneController.Scene.Login);
 
@@ -118,7 +118,7 @@ public class NetController : MessageListener {
             case MessageID.Net_FacebookLogout:
 
                 SendMessage(MessageID.Loading_Show, null);
-                PlayerPrefs.SetInt("LastLoginType", 1);
+                PlayerPrefs.SetInt("LastLoginType", (int)LoginType.Guest);
                 PlayerPrefs.SetString("LastLoginGameID", string.Empty);
                 LogoutFacebook();
 
@@ -539,7 +539,7 @@ public class NetController : MessageListener {
             // LoginFailed instead.
             if (!Singleton<SceneController>.Instance.LastLoadScene.Equals(SceneController.Scene.Main))
             {
-                PlayerPrefs.SetInt("LastLoginType", 1);
+                PlayerPrefs.SetInt("LastLoginType", (int)LoginType.Guest);
                 SendMessage(MessageID.LoginComplete, null);
             }
             else
@@ -1111,7 +1111,7 @@ public class NetController : MessageListener {
         {
             var playerId = fbauth_response.UserId;
 
-            PlayerPrefs.SetInt("LastLoginType", 2);
+            PlayerPrefs.SetInt("LastLoginType", (int)LoginType.Facebook);
             var lastGsID = PlayerPrefs.GetString("LastLoginGameID", string.Empty);
             
 

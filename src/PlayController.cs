@@ -256,7 +256,7 @@ public class PlayController : MessageListener
 			DOVirtual.DelayedCall (0.5f, () => {
 				Vector3 ballReadyPosition = Vector3.zero;
 				for (int i=0; i<_leftShotCount; i++) {
-					ballReadyPosition = new Vector3 (Random.Range (0f, 5.2f) - 2.6f, -3.45f, 0f);
+					ballReadyPosition = new Vector3 (Random.Range (0f, 5.2f) - 2.6f, BallBase.Ball_BasePositionY, 0f);
 
 					Msg_EffectMove moveMsg = new Msg_EffectMove ();
 					moveMsg.EffectName = "Effect_BonusShoot";

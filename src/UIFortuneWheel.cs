@@ -136,24 +136,24 @@ public class UIFortuneWheel : MessageListener
                     case 1:
                         RewardItemIcon.sprite = IconSprite[1];
                         RewardItemName.SetText(TextManager.Instance.GetText(TextManager.Text.Boost_Lollibomb));
-                        SendMessage(MessageID.FortuneReward, new Msg_FortuneReward() { BoostID = 2 });
+                        SendMessage(MessageID.FortuneReward, new Msg_FortuneReward() { BoostID = BoostID.Lollibomb });
                         break;
                     case 2:
                     case 6:
                         RewardItemIcon.sprite = IconSprite[3];
                         RewardItemName.SetText(TextManager.Instance.GetText(TextManager.Text.Boost_Firework));
-                        SendMessage(MessageID.FortuneReward, new Msg_FortuneReward() { BoostID = 4 });
+                        SendMessage(MessageID.FortuneReward, new Msg_FortuneReward() { BoostID = BoostID.Firework });
                         break;
                     case 3:
                     case 7:
                         RewardItemIcon.sprite = IconSprite[2];
                         RewardItemName.SetText(TextManager.Instance.GetText(TextManager.Text.Boost_Dynamite));
-                        SendMessage(MessageID.FortuneReward, new Msg_FortuneReward() { BoostID = 3 });
+                        SendMessage(MessageID.FortuneReward, new Msg_FortuneReward() { BoostID = BoostID.Dynamite });
                         break;
                     case 5:
                         RewardItemIcon.sprite = IconSprite[0];
                         RewardItemName.SetText(TextManager.Instance.GetText(TextManager.Text.Boost_Hand));
-                        SendMessage(MessageID.FortuneReward, new Msg_FortuneReward() { BoostID = 1 });
+                        SendMessage(MessageID.FortuneReward, new Msg_FortuneReward() { BoostID = BoostID.Hand });
                         break;
                     default:
                         RewardItemIcon.sprite = IconSprite[4];

@@ -14,6 +14,6 @@ public class UILoginWindow : MonoBehaviour
         LoadingText.DOFade(0.3f, 0.5f).SetLoops(-1, LoopType.Yoyo).SetEase(Ease.Linear);
 
         // LastLoginType 2 is a Facebook sign-in; anything else signs in as guest.
-        Singleton<MessageManager>.Instance.SendMessage(2 == PlayerPrefs.GetInt(PlayerPrefsKey.LastLoginType, 1) ? MessageID.Net_FacebookLogin : MessageID.Net_GuestLogin, this, null);
+        Singleton<MessageManager>.Instance.SendMessage((int)NetController.LoginType.Facebook == PlayerPrefs.GetInt(PlayerPrefsKey.LastLoginType, (int)NetController.LoginType.Guest) ? MessageID.Net_FacebookLogin : MessageID.Net_GuestLogin, this, null);
     }
 }

@@ -32,7 +32,7 @@ public class UIMainBacktround : MessageListener
 	{
 		// Backgrounds change every 20 levels and wrap: levels 1-20 use index 0, 21-40 index 1.
 		// Assumes level is at least 1.
-		int index = (level - 1) / 20;
+		int index = (level - 1) / GameDefine.BackgroundChangeLevelCycle;
 		index = index % BackgroundList.Length;
 		GetComponent<Image>().sprite = BackgroundList[index];
 	}

@@ -21,7 +21,7 @@ public class UserController : MessageListener
 		{
 			if (null == _user)
 			{
-				SetUser(_userDataManager.SetUser(2 == PlayerPrefs.GetInt(PlayerPrefsKey.LastLoginType, 1) ? PlayerPrefs.GetString(PlayerPrefsKey.LastLoginUserID, string.Empty) : UserDataManager.User_Guest));
+				SetUser(_userDataManager.SetUser((int)NetController.LoginType.Facebook == PlayerPrefs.GetInt(PlayerPrefsKey.LastLoginType, (int)NetController.LoginType.Guest) ? PlayerPrefs.GetString(PlayerPrefsKey.LastLoginUserID, string.Empty) : UserDataManager.User_Guest));
 			}
 
 			return _user;

@@ -251,13 +251,13 @@ public class UserData
 		// The trailing underscore separates the user ID from the data key in every prefs key, for
 		// example "abc_Coin".
 		_userID = userID + "_";
-        _heartInfo = new ChargeChecker(_userID + DataKey_Heart, 5, Heart_ChargeTime, false);
+        _heartInfo = new ChargeChecker(_userID + DataKey_Heart, Heart_MaxCount, Heart_ChargeTime, false);
         _shopFreeCoinInfo = new ChargeChecker(_userID + DataKey_ShopFreeCoin, 2, Shop_FreeCoin_ChargeTime, true);
 
-		_boostDataList.Add(new BoostData(){BoostID = 1, BoostState = BoostData.State.Lock, BoostCount = 0, BoostUnlockLevel = 8});
-		_boostDataList.Add(new BoostData(){BoostID = 2, BoostState = BoostData.State.Lock, BoostCount = 0, BoostUnlockLevel = 13});
-		_boostDataList.Add(new BoostData(){BoostID = 3, BoostState = BoostData.State.Lock, BoostCount = 0, BoostUnlockLevel = 19});
-		_boostDataList.Add(new BoostData(){BoostID = 4, BoostState = BoostData.State.Lock, BoostCount = 0, BoostUnlockLevel = 25});
+		_boostDataList.Add(new BoostData(){BoostID = BoostID.Hand, BoostState = BoostData.State.Lock, BoostCount = 0, BoostUnlockLevel = 8});
+		_boostDataList.Add(new BoostData(){BoostID = BoostID.Lollibomb, BoostState = BoostData.State.Lock, BoostCount = 0, BoostUnlockLevel = 13});
+		_boostDataList.Add(new BoostData(){BoostID = BoostID.Dynamite, BoostState = BoostData.State.Lock, BoostCount = 0, BoostUnlockLevel = 19});
+		_boostDataList.Add(new BoostData(){BoostID = BoostID.Firework, BoostState = BoostData.State.Lock, BoostCount = 0, BoostUnlockLevel = 25});
 
 		SData_LevelInfo new_level = null;
 		LevelData new_levelData = null;
@@ -579,11 +579,11 @@ public class UserData
         {
             switch (_archievementDataList[i].SData.ID)
             {
-                case 1 :
+                case ArchievementID.Level :
                     _archievementDataList[i].CheckNumber = _playStat.ClearedLevel;
                     break;
                 
-                case 2 : 
+                case ArchievementID.Score : 
                     int totalScore = 0;
                     // Sums scores in list order up to and including the first Close level; levels
                     // after it are not counted.
@@ -599,19 +599,19 @@ public class UserData
                     _archievementDataList[i].CheckNumber = totalScore;
                     break;
                 
-                case 3 :
+                case ArchievementID.Broken :
                     _archievementDataList[i].CheckNumber = _playStat.BrockenCandy;
                     break;
                 
-                case 4 : 
+                case ArchievementID.Games : 
                     _archievementDataList[i].CheckNumber = _playStat.Games;
                     break;
                 
-                case 5 :
+                case ArchievementID.DonutsFired :
                     _archievementDataList[i].CheckNumber = _playStat.DonutsFired;
                     break;
                 
-                case 6 :
+                case ArchievementID.Visits :
                     _archievementDataList[i].CheckNumber = _playStat.Visits;
                     break;
             }
