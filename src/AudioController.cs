@@ -23,7 +23,7 @@ public class AudioController : MessageListener
     private bool _muteBGM;
 
     private GameObject _currentAudioSource;
-    private AudioSource _bgmClip;
+    private AudioSource _bgmSource;
     private Audio _currentBGM;
 
     protected override void AwakeImpl()
@@ -34,7 +34,7 @@ public class AudioController : MessageListener
         // object having no AudioSource of its own beforehand.
         gameObject.AddComponent<AudioSource>();
 
-        _bgmClip = GetComponent<AudioSource>();
+        _bgmSource = GetComponent<AudioSource>();
         _spawnPool = GetComponent<ObjectSpawnPool>();
 
         // Without this prefab the pool has no entry and PlayFX cannot spawn sources.
@@ -203,7 +203,7 @@ public class AudioController : MessageListener
         }
 
         _currentBGM = bgm;
-        _bgmClip.Stop();
+        _bgmSource.Stop();
 
         if (Audio.None != bgm)
         {
@@ -219,34 +219,34 @@ public class AudioController : MessageListener
                 }
             }
 
-            _bgmClip.clip = clip;
-            _bgmClip.loop = true;
-            _bgmClip.Play();
+            _bgmSource.clip = clip;
+            _bgmSource.loop = true;
+            _bgmSource.Play();
 
             // Music always plays at a fixed 0.4 volume.
-            _bgmClip.volume = 0.4f;
+            _bgmSource.volume = 0.4f;
 
             if (_muteBGM)
             {
                 // The clip is started then paused so that unmuting resumes it from the start.
-                _bgmClip.Pause();
+                _bgmSource.Pause();
             }
         }
     }
 
     public void PlayBGM()
     {
-        _bgmClip.Play();
+        _bgmSource.Play();
     }
 
     public void UnPauseBGM()
     {
-        _bgmClip.UnPause();
+        _bgmSource.UnPause();
     }
 
     public void PauseBGM()
     {
-        _bgmClip.Pause();
+        _bgmSource.Pause();
     }
 
     /// <summary>
@@ -255,6 +255,6 @@ public class AudioController : MessageListener
     public void StopBGM()
     {
         _currentBGM = Audio.None;
-        _bgmClip.Stop();
+        _bgmSource.Stop();
     }
 }

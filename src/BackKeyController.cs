@@ -121,15 +121,15 @@ public class BackKeyController : MessageListener
 
     private bool PopBack()
     {
-        bool isPush = false;
+        bool popped = false;
 
         if (0 < _windowStack.Count)
         {
             SendMessage(MessageID.BackKey_Back, _windowStack.Pop());
-            isPush = true;
+            popped = true;
         }
 
-        return isPush;
+        return popped;
     }
 
     void Update()

@@ -108,15 +108,15 @@ public class BallBase : MessageListener
                 break;
 
             case MessageID.BonusShot_BallShot:
-                Msg_BallShot shotData2 = data as Msg_BallShot;
-                if (_ballID.Equals(shotData2.ShotBallID))
+                Msg_BallShot bonusShotData = data as Msg_BallShot;
+                if (_ballID.Equals(bonusShotData.ShotBallID))
                 {
                     _shotEnable = true;
                     GetComponent<SpriteRenderer>().enabled = true;
                     SideEffect.SetActive(true);
 
                     gameObject.SetActive(true);
-                    _lastVelocity = shotData2.ShotDir * Speed;
+                    _lastVelocity = bonusShotData.ShotDir * Speed;
                     _rigidbody.bodyType = RigidbodyType2D.Dynamic;
                     _rigidbody.isKinematic = false;
                     _rigidbody.velocity = _lastVelocity;

@@ -37,12 +37,12 @@ public class BlockAndBallSpritePool
 
 	public static Sprite Get ( string spriteName ) {
 	
-		Sprite tmp = null;
-		if (false == _spriteList.TryGetValue (spriteName, out tmp)) {
-			tmp = Resources.Load<Sprite> ( "Blocks/" + spriteName );
-			_spriteList.Add(spriteName, tmp);
+		Sprite sprite = null;
+		if (false == _spriteList.TryGetValue (spriteName, out sprite)) {
+			sprite = Resources.Load<Sprite> ( "Blocks/" + spriteName );
+			_spriteList.Add(spriteName, sprite);
 		}
-		return tmp;
+		return sprite;
 	}
 
 	public static Sprite GetRandom() {

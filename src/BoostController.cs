@@ -183,7 +183,7 @@ public class BoostController : MessageListener
                         // Position check.
                         if (point.x >= -3f && point.x <= 3f && point.y >= -3.6f && point.y <= 4f)
                         {
-                            bool in_models = false;
+                            bool blockBroken = false;
                             // Block case check.
                             Transform block = null;
                             // Checks block cases first, then water drops, then every block, so
@@ -205,13 +205,13 @@ public class BoostController : MessageListener
                                         // break leaves the loop.
                                         SendMessage(MessageID.Request_BoostUse, _boostID);
                                         _boostReady = false;
-                                        in_models = true;
+                                        blockBroken = true;
                                         break;
                                     }
                                 }
                             }
 
-                            if (in_models == false)
+                            if (blockBroken == false)
                             {
                                 BlockWaterDrop[] bd = _level.GetComponentsInChildren<BlockWaterDrop>();
                                 if (null != bd)
@@ -225,14 +225,14 @@ public class BoostController : MessageListener
                                             block.GetComponent<BlockBase>().Broken(Tag.Col_Hand);
                                             SendMessage(MessageID.Request_BoostUse, _boostID);
                                             _boostReady = false;
-                                            in_models = true;
+                                            blockBroken = true;
                                             break;
                                         }
                                     }
                                 }
                             }
 
-                            if (in_models == false)
+                            if (blockBroken == false)
                             {
                                 BlockBase[] bb = _level.GetComponentsInChildren<BlockBase>();
                                 for (int i = 0; i < bb.Length; i++)

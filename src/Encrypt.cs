@@ -55,9 +55,9 @@ public class Encrypt
 		{
 			using (var cStream = new CryptoStream( mStream, decryptor, CryptoStreamMode.Write))
 			{
-				byte[] toEncryptBytes = Convert.FromBase64String(Input);
+				byte[] toDecryptBytes = Convert.FromBase64String(Input);
 
-				cStream.Write(toEncryptBytes, 0, toEncryptBytes.Length);
+				cStream.Write(toDecryptBytes, 0, toDecryptBytes.Length);
 			}
 			decrypted = mStream.ToArray();
 		}

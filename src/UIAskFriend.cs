@@ -90,11 +90,11 @@ public class UIAskFriend : MessageListener
                     break;
                 }
             case MessageID.Friend_Select:
-                string selectedName = (string)data;
+                string selectedSNSID = (string)data;
                 // This keeps the selection free of duplicates, so its count can be compared with
                 // the full list.
-                if (-1 == _selectedFriendSNSIDList.FindIndex(delegate (string fName) { return fName.Equals(selectedName); }))
-                    _selectedFriendSNSIDList.Add(selectedName);
+                if (-1 == _selectedFriendSNSIDList.FindIndex(delegate (string snsID) { return snsID.Equals(selectedSNSID); }))
+                    _selectedFriendSNSIDList.Add(selectedSNSID);
 
                 if (_selectedFriendSNSIDList.Count == _originFriendSNSIDList.Count && !SelectAllToggle.isOn)
                 {

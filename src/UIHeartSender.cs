@@ -130,9 +130,9 @@ public class UIHeartSender : MessageListener
                 }
             case MessageID.Friend_Select:
                 {
-                    string selectedName = (string)data;
-                    if (-1 == _selectedFriendSNSIDList.FindIndex(delegate (string fName) { return fName.Equals(selectedName); }))
-                        _selectedFriendSNSIDList.Add(selectedName);
+                    string selectedSNSID = (string)data;
+                    if (-1 == _selectedFriendSNSIDList.FindIndex(delegate (string snsID) { return snsID.Equals(selectedSNSID); }))
+                        _selectedFriendSNSIDList.Add(selectedSNSID);
 
                     if (_selectedFriendSNSIDList.Count == _originFriendSNSIDList.Count && !SelectAllToggle.isOn)
                     {

@@ -85,12 +85,12 @@ public class UIInvite : MessageListener
 			Content.GetComponent<RectTransform>().sizeDelta = contentSize;
 			break;
 		case MessageID.Friend_Select:
-			string selectedName = (string)data;
+			string selectedSNSID = (string)data;
 			// Adds only if not already present, so the count comparison below is not inflated by
 			// duplicates.
-			if(0 > _selectedFriendSNSIDList.FindIndex(fName=>fName.Equals(selectedName)))
+			if(0 > _selectedFriendSNSIDList.FindIndex(snsID=>snsID.Equals(selectedSNSID)))
 			{
-				_selectedFriendSNSIDList.Add(selectedName);
+				_selectedFriendSNSIDList.Add(selectedSNSID);
 			}
 
 			// Ticks select-all once every friend has been picked one by one, without

@@ -665,7 +665,7 @@ public class UserData
     {
         // The ID list and the dictionary are kept separately; a friend already in the list is
         // still created or renamed in the dictionary.
-        int findIndex = _friendIDList.FindIndex(obj => (obj == snsID));
+        int findIndex = _friendIDList.FindIndex(id => (id == snsID));
         if (0 > findIndex)
         {
             _friendIDList.Add(snsID);

@@ -68,8 +68,8 @@ public class UserFriendData
 				LevelScores = this.LevelScores,
 			};
 		
-		string tmp = JsonWriter.Serialize(data);
-		PlayerPrefs.SetString("F" + this.SNSID, tmp);
+		string json = JsonWriter.Serialize(data);
+		PlayerPrefs.SetString("F" + this.SNSID, json);
 	}
 	public void Load() {
 		if (!string.IsNullOrEmpty (this.SNSID)) {
