@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -12,8 +11,6 @@ public class BlockNormal : BlockBase
     private int _collisionCount;
     public GameObject DoubleFrozen;
     public GameObject Frozen;
-
-    private static Dictionary<string, int> ek;
 
     /// <summary>
     /// Raises the collision enter2 d event.

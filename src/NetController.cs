@@ -312,9 +312,8 @@ public class NetController : MessageListener {
                 {
                     string requestId = (string)data;
                     FB_UserInfo user = null;
-                    bool valueExist = false;
 
-                    valueExist = _gameAllFriendDic.TryGetValue(requestId, out user);
+                    _gameAllFriendDic.TryGetValue(requestId, out user);
 
                     if (user == null)
                     {
@@ -327,7 +326,7 @@ public class NetController : MessageListener {
                     if (user != null)
                     {
                         Sprite face = null;
-                        valueExist = _photoDic.TryGetValue(requestId, out face);
+                        _photoDic.TryGetValue(requestId, out face);
 
                         if (null == face)
                         {
